@@ -1,0 +1,10 @@
+namespace EZSocketDuo
+{
+	// Class
+	public class IQwProject : Gxw2Project
+	{
+		public IQwProject()
+		{
+		}
+	}
+}
