@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.InteropServices;
 
@@ -287,5 +288,156 @@ namespace EZSocketDuo
         public uint MajorVer;
         [MarshalAs(UnmanagedType.U4)]
         public uint dwMinorVer;
+    }
+
+    // The two interfaces of the workspace service and the system-label store that the coclass
+    // implements; the methods are those of EZDuoApplication, in its order.
+    [ComImport, Guid("E1CCEE73-6114-46C3-9B17-A09070C1F8D1"),
+     InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    internal interface IEZDuoMSF_ServiceManager
+    {
+        int InitializeEX2([In, MarshalAs(UnmanagedType.U4)] uint codePage, [In, MarshalAs(UnmanagedType.U4)] uint appType, [In, MarshalAs(UnmanagedType.BStr)] string processName, [In, MarshalAs(UnmanagedType.U4)] uint loadNavi, [In, MarshalAs(UnmanagedType.U4)] uint appVersion, [In, MarshalAs(UnmanagedType.BStr)] string minorVersion, [In, MarshalAs(UnmanagedType.U4)] uint mSFFunctionVersion, [MarshalAs(UnmanagedType.U4)] out int returnCode);
+
+        int TerminateEX();
+
+        int OpenWorkspaceEX3([In, MarshalAs(UnmanagedType.BStr)] string workspaceHome, [In, MarshalAs(UnmanagedType.BStr)] string workspaceName, [In, MarshalAs(UnmanagedType.U2)] ushort openType, [In, MarshalAs(UnmanagedType.I4)] int workspaceLabelID, out STOBJID workspaceID, [MarshalAs(UnmanagedType.U4)] out uint securityMode, [MarshalAs(UnmanagedType.Bool)] out bool resultFlg, [MarshalAs(UnmanagedType.U4)] out int returnCode);
+
+        int GetProjectIDByName([In] STOBJID workspaceID, [In, MarshalAs(UnmanagedType.BStr)] string projectName, out STOBJID projectID, [MarshalAs(UnmanagedType.U4)] out int returnCode);
+
+        int SaveAsWorkspaceEX3([In, MarshalAs(UnmanagedType.BStr)] string workspaceHome, [In, MarshalAs(UnmanagedType.BStr)] string workspaceName, [In, MarshalAs(UnmanagedType.BStr)] string workspaceTitle, [In] STOBJID workspaceID, [In, MarshalAs(UnmanagedType.I4)] int copyAryCount, [In, MarshalAs(UnmanagedType.LPArray, SizeParamIndex=4)] ST_MSF_SERVICEMGR_PROJECT_STATUS[] copytProjectAry, [MarshalAs(UnmanagedType.I4)] out int failAryCount, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex=6)] out ST_MSF_SERVICEMGR_PROJECTNAME[] failProjectAry, [MarshalAs(UnmanagedType.I4)] out int returnCode);
+
+        int DeleteProjectEX2([In] STOBJID stWorkspaceID, [In] STOBJID stProjectID, [MarshalAs(UnmanagedType.I4)] out int returnCode);
+
+        int DeleteWorkspaceEX2([In, MarshalAs(UnmanagedType.BStr)] string workspaceHome, [In, MarshalAs(UnmanagedType.BStr)] string workspaceName, [MarshalAs(UnmanagedType.BStr)] out string projectName, [MarshalAs(UnmanagedType.I4)] out int returnCode);
+
+        int RenameProjectEX2([In] STOBJID workspaceID, [In] STOBJID projectID, [In, MarshalAs(UnmanagedType.BStr)] string projectName, [MarshalAs(UnmanagedType.I4)] out int returnCode);
+
+        int CloseWorkspaceEX2([In] STOBJID workspaceID, [MarshalAs(UnmanagedType.I4)] out int returnCode);
+
+        int GetProjectListByIDEX2([In] STOBJID workspaceID, [In, MarshalAs(UnmanagedType.U2)] ushort packageType, [In, MarshalAs(UnmanagedType.Bool)] bool projectListFlag, [MarshalAs(UnmanagedType.I4)] out int arrayCount, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex=3)] out ST_MSF_SERVICEMGR_PROJECTINFO[] ppstProjectArray, [MarshalAs(UnmanagedType.I4)] out int returnCode);
+
+        int SaveWorkspaceEX2([In] STOBJID workspaceID, [MarshalAs(UnmanagedType.I4)] out int returnCode);
+
+        int ExportProjectEX2([In] STOBJID workspaceID, [In] STOBJID projectID, [In, MarshalAs(UnmanagedType.BStr)] string workspaceHome, [In, MarshalAs(UnmanagedType.BStr)] string workspaceName, [In, MarshalAs(UnmanagedType.BStr)] string projectName, [In, MarshalAs(UnmanagedType.BStr)] string title, [In, MarshalAs(UnmanagedType.I4)] int succession, [MarshalAs(UnmanagedType.I4)] out int returnCode);
+
+        int InitializeXNavi([In, MarshalAs(UnmanagedType.U4)] uint loadNavi, [MarshalAs(UnmanagedType.I4)] out int returnCode);
+
+        int DecompressZIP([In, MarshalAs(UnmanagedType.BStr)] string filePath, [In, MarshalAs(UnmanagedType.BStr)] string fileName, [In, MarshalAs(UnmanagedType.BStr)] string workspaceHome, [In, MarshalAs(UnmanagedType.BStr)] string workspaceName, [MarshalAs(UnmanagedType.I4)] out int returnCode);
+
+        int GetOperationMode([In] STOBJID stWorkspaceID, [In] STOBJID stProjectID, [MarshalAs(UnmanagedType.U4)] out uint operationMode, [MarshalAs(UnmanagedType.I4)] out int returnCode);
+    }
+
+    [ComImport, Guid("24C1CBDF-C6EB-4BB4-B61E-80090FED4D14"),
+     InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    internal interface IEZDuoMSF_SystemLabel
+    {
+        int InitializeEX([In, MarshalAs(UnmanagedType.U4)] uint mSFFunctionVersion, [MarshalAs(UnmanagedType.U4)] out int returnCode);
+
+        int Terminate([MarshalAs(UnmanagedType.U4)] out int returnCode);
+
+        int OpenMMS([In, MarshalAs(UnmanagedType.BStr)] string workSpacePath, [In, MarshalAs(UnmanagedType.BStr)] string projName, [In, MarshalAs(UnmanagedType.I4)] int appType, [In] ref ST_MSF_SYSTEMLBL_SP_VER version, [MarshalAs(UnmanagedType.I4)] out int instanceID, [MarshalAs(UnmanagedType.I4)] out int projID, [MarshalAs(UnmanagedType.U4)] out int returnCode);
+
+        int CloseMMS([In, MarshalAs(UnmanagedType.I4)] int instanceID, [MarshalAs(UnmanagedType.U4)] out int returnCode);
+
+        int AddProject([In, MarshalAs(UnmanagedType.I4)] int instanceID, [In, Out] ref ST_MSF_SYSTEMLBL_PR_INFO project, [MarshalAs(UnmanagedType.U4)] out int returnCode);
+
+        int DeleteProject([In, MarshalAs(UnmanagedType.I4)] int instanceID, [In, MarshalAs(UnmanagedType.I4)] int projID, [MarshalAs(UnmanagedType.U4)] out int returnCode);
+
+        int DeleteSystemLabels([In, MarshalAs(UnmanagedType.I4)] int instanceID, [In, MarshalAs(UnmanagedType.I4)] int systemLabelIDCount, [In, MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.I4, SizeParamIndex=1)] int[] systemLabelID, [MarshalAs(UnmanagedType.I4)] out int returnCode);
+
+        int GetAllSystemLabels([In, MarshalAs(UnmanagedType.I4)] int instanceID, [MarshalAs(UnmanagedType.I4)] out int systemLabelStartNo, [MarshalAs(UnmanagedType.I4)] out int systemLabelCount, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex=2)] out ST_MSF_SYSTEMLBL_SL_INFO[] systemLabel, [MarshalAs(UnmanagedType.I4)] out int returnCode);
+
+        int GetProjects([In, MarshalAs(UnmanagedType.I4)] int instanceID, [MarshalAs(UnmanagedType.I4)] out int projectStartNo, [MarshalAs(UnmanagedType.I4)] out int projectCount, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex=2)] out ST_MSF_SYSTEMLBL_PR_INFO[] project, [MarshalAs(UnmanagedType.I4)] out int returnCode);
+
+        int GetReferenceProjects([In, MarshalAs(UnmanagedType.I4)] int instanceID, [In, MarshalAs(UnmanagedType.I4)] int systemLabelID, [MarshalAs(UnmanagedType.I4)] out int defProjID, [MarshalAs(UnmanagedType.I4)] out int refProjIDStartNo, [MarshalAs(UnmanagedType.I4)] out int refProjIDCount, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex=4)] out int[] refProjID, [MarshalAs(UnmanagedType.I4)] out int returnCode);
+
+        int GetStructureArrayDeviceList([In] ref ST_MSF_SYSTEMLBL_SL_INFO systemLabel, [In] ref ST_MSF_SYSTEMLBL_ST_INFO systemLabelID, [MarshalAs(UnmanagedType.I4)] out int deviceCount, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex=2)] out ST_MSF_SYSTEMLBL_SL_DEVICE[] device, [MarshalAs(UnmanagedType.I4)] out int returnCode);
+
+        int GetAllSystemStructures([In, MarshalAs(UnmanagedType.I4)] int instanceID, [MarshalAs(UnmanagedType.I4)] out int systemStructStartNo, [MarshalAs(UnmanagedType.I4)] out int systemStructCount, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex=2)] out ST_MSF_SYSTEMLBL_ST_INFO[] systemStruct, [MarshalAs(UnmanagedType.I4)] out int returnCode);
+
+        int GetDirectSystemLabels([In, MarshalAs(UnmanagedType.I4)] int instanceID, [In, MarshalAs(UnmanagedType.I4)] int projID, [MarshalAs(UnmanagedType.I4)] out int systemLabelStartNo, [MarshalAs(UnmanagedType.I4)] out int systemLabelCount, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex=2)] out ST_MSF_SYSTEMLBL_SL_INFO[] systemLabel, [MarshalAs(UnmanagedType.I4)] out int returnCode);
+
+        int DeleteSystemStructures([In, MarshalAs(UnmanagedType.I4)] int instanceID, [In, MarshalAs(UnmanagedType.I4)] int systemStructIDCount, [In, MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.I4, SizeParamIndex=1)] int[] systemStructID, [MarshalAs(UnmanagedType.I4)] out int returnCode);
+    }
+
+    // A system label as the store hands it out: DeviceCount devices in a block of CoTaskMem
+    // memory that the store allocates and ClearDeviceList frees.
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    internal struct ST_MSF_SYSTEMLBL_SL_INFO
+    {
+        [MarshalAs(UnmanagedType.I4)]
+        public int SystemLabelID;
+        [MarshalAs(UnmanagedType.BStr)]
+        public string LabelName;
+        [MarshalAs(UnmanagedType.I4)]
+        public int DataType;
+        [MarshalAs(UnmanagedType.I4)]
+        public int ProjectID;
+        [MarshalAs(UnmanagedType.BStr)]
+        public string Remark;
+        [MarshalAs(UnmanagedType.I4)]
+        public int DeviceCount;
+        public IntPtr Devices;
+
+        public List<ST_MSF_SYSTEMLBL_SL_DEVICE> GetDeviceList()
+        {
+            return ReadArray<ST_MSF_SYSTEMLBL_SL_DEVICE>(Devices, DeviceCount);
+        }
+
+        public void ClearDeviceList()
+        {
+            FreeArray<ST_MSF_SYSTEMLBL_SL_DEVICE>(Devices, DeviceCount);
+            Devices = IntPtr.Zero;
+            DeviceCount = 0;
+        }
+
+        internal static List<T> ReadArray<T>(IntPtr block, int count)
+        {
+            var list = new List<T>();
+            int size = Marshal.SizeOf(typeof(T));
+            for (int i = 0; block != IntPtr.Zero && i < count; i++)
+            {
+                list.Add((T)Marshal.PtrToStructure(new IntPtr(block.ToInt64() + i * size), typeof(T)));
+            }
+            return list;
+        }
+
+        internal static void FreeArray<T>(IntPtr block, int count)
+        {
+            if (block == IntPtr.Zero)
+            {
+                return;
+            }
+            int size = Marshal.SizeOf(typeof(T));
+            for (int i = 0; i < count; i++)
+            {
+                Marshal.DestroyStructure(new IntPtr(block.ToInt64() + i * size), typeof(T));
+            }
+            Marshal.FreeCoTaskMem(block);
+        }
+    }
+
+    // A system structure: ElemCount elements in a block of CoTaskMem memory that
+    // ClearSystemStructElems frees.
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    internal struct ST_MSF_SYSTEMLBL_ST_INFO
+    {
+        [MarshalAs(UnmanagedType.I4)]
+        public int SystemStructID;
+        [MarshalAs(UnmanagedType.I4)]
+        public int ElemCount;
+        public IntPtr Elems;
+
+        public List<ST_MSF_SYSTEMLBL_ST_ELEM> GetSystemStructElems()
+        {
+            return ST_MSF_SYSTEMLBL_SL_INFO.ReadArray<ST_MSF_SYSTEMLBL_ST_ELEM>(Elems, ElemCount);
+        }
+
+        public void ClearSystemStructElems()
+        {
+            ST_MSF_SYSTEMLBL_SL_INFO.FreeArray<ST_MSF_SYSTEMLBL_ST_ELEM>(Elems, ElemCount);
+            Elems = IntPtr.Zero;
+            ElemCount = 0;
+        }
     }
 }

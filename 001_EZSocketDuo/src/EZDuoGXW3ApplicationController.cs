@@ -78,6 +78,9 @@ namespace EZSocketDuo
         /// <remarks>GX Works3カレントの推奨値(30秒)</remarks>
         private const int TimeOut = 30;
 
+        /// <summary>Project file extension</summary>
+        internal const string ProjectExtension = ".gx3";
+
         //----関数の戻り値の種類
         /// <summary>成功</summary>
         private const int SOk = 0;
@@ -108,6 +111,7 @@ namespace EZSocketDuo
             Quit = 2,
             /// <summary>オープンインターフェイスで使用した場合は、GX Works3を終了する（オープンインターフェイスで使用した検出用プロセスはすべて終了する）。オープンインターフェイス以外から起動している場合はGX Works3を終了しない。</summary>
             OnlyHidden = 4,
+            WithoutSave = OnlyHidden,
         }
 
         /// <summary>GX Works3継承オプション</summary>

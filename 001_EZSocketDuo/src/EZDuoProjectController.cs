@@ -97,7 +97,9 @@ namespace EZSocketDuo
         {
             Save = 0x0001,      // 保存提示
             Quit = 0x0002,      // 退出提示
-            OnlyHidden = 0x0004 // OnlyHidden
+            OnlyHidden = 0x0004, // OnlyHidden
+            HiddenOrSaveY = Save | OnlyHidden,
+            DoNotSaveAndHidden = OnlyHidden
         };
 
         // 排除SmartProject參數設置繼承狀態枚舉

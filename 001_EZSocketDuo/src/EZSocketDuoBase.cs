@@ -46,7 +46,7 @@ namespace EZSocketDuo
 				errorMessage = string.Empty;
 			}
 
-			Logger.EndMethod(retValue: 0);
+			Logger.EndMethod(0);
 
 			return errorMessage;
 		}
@@ -69,7 +69,7 @@ namespace EZSocketDuo
         result = 32;
       }
 
-      Logger.EndMethod(retValue: result);
+      Logger.EndMethod(result);
 
       return result;
     }

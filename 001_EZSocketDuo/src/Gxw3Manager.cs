@@ -2097,7 +2097,7 @@ namespace EZSocketDuo
                         templateProject.LoadXml(equipmentTemplate.Xml);
 
                         // 装置テンプレートの最大インデックスが1以上の場合は未定義の配列範囲を設定する
-                        uint templateMax = equipmentTemplate.MaxIndex;
+                        int templateMax = equipmentTemplate.MaxIndex;
                         if (1 <= templateMax)
                         {
                             templateProject.SetUndefinedArrayRange(1, templateMax);

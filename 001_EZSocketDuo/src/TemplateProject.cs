@@ -8,7 +8,6 @@ using System.Xml;
 
 using Gxw2XmlParser;
 
-using XmlGxw2Utility;
 using EZSocketLog;
 
 namespace EZSocketDuo

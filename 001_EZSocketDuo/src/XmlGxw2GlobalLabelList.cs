@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Pit.Xml;
-using Pit.Xml.Gxw2;
 using System.Xml;
 namespace EZSocketDuo
 {
