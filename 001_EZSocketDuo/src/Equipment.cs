@@ -8,14 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
-using Gxw3XmlParser;
-
-using Xml = Gxw3XmlParser;
-using XmlTagLabel = Gxw3XmlParser.equipmentsInstanceTagsTagList;
-using XmlJumpLabel = Gxw3XmlParser.equipmentsInstanceTagsJumpList;
-using XmlMethodLabel = Gxw3XmlParser.equipmentsInstanceTagsMethodList;
-using XmlTemplate = Gxw3XmlParser.equipmentType;
-using XmlTemplateVariables = Gxw3XmlParser.equipmentTypeVariables;
 
 namespace EZSocketDuo
 {

@@ -4,9 +4,6 @@
 using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Serialization;
-using Gxw3XmlParser;
-
-using Xml = Gxw3XmlParser;
 
 namespace EZSocketDuo
 {

@@ -14,7 +14,6 @@ using System.Xml;
 
 namespace EZSocketDuo
 {
-  using DisplayTemplateVar = displayTemplateVariable;
   using value = Gxw2XmlParser.value;
   using dataTypes = Gxw2XmlParser.projectTypesDataType;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 
-using Gxw2XmlParser;
 using Gxw3XmlParser;
 
  
