@@ -1430,7 +1430,7 @@ namespace EZSocketDuo
 
             if (this.gxw2Project.instances.configurations[0].globalVars == null)
             {
-                this.gxw2Project.instances.configurations[0].resource = new projectInstancesConfigurationResource[0];
+                this.gxw2Project.instances.configurations[0].globalVars = new varList[0];
             }
 
             if (IsExistGlobalVars(margeData.gxw2Project))

@@ -658,13 +658,13 @@ namespace EZSocketDuo
         {
             List<projectTypesDataType> deleteStructInfo = new List<projectTypesDataType>();
             deleteStructInfo = gxw2Project.types.dataTypes.ToList();
+            List<projectTypesDataType> structTypes = deleteStructInfo.FindAll(x => XmlGxw2Struct.IsStructData(x));
             int i = 0;
             foreach (XmlGxw2Struct structInfo in StructData)
             {
                 if (structInfo.DeleteFlg == true)
                 {
-                    deleteStructInfo.RemoveAt(i);
-                    i--;
+                    deleteStructInfo.Remove(structTypes[i]);
                 }
                 i++;
             }

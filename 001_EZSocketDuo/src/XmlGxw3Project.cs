@@ -198,11 +198,11 @@ namespace EZSocketDuo
             List<projectTypesDataType> dataTypes = new List<projectTypesDataType>();
 
             dataTypes = gxw3Project.types.dataTypes.ToList();
+            List<projectTypesDataType> structTypes = dataTypes.FindAll(x => XmlGxw3Struct.IsStructData(x));
             int i = 0;
             foreach (var structDataBase in StructData) {
                 if (structDataBase.DeleteFlg == true) {
-                    dataTypes.RemoveAt(i);
-                    i--;
+                    dataTypes.Remove(structTypes[i]);
                 }
                 i++;
             }
