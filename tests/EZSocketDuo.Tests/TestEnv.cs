@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using Xunit;
+
+// The tests share the process-wide registry and the stand-in's open projects.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace EZSocketDuo.Tests
 {
