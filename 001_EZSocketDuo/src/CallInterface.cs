@@ -360,8 +360,7 @@ namespace EZSocketDuo
         int DeleteSystemStructures([In, MarshalAs(UnmanagedType.I4)] int instanceID, [In, MarshalAs(UnmanagedType.I4)] int systemStructIDCount, [In, MarshalAs(UnmanagedType.LPArray, ArraySubType=UnmanagedType.I4, SizeParamIndex=1)] int[] systemStructID, [MarshalAs(UnmanagedType.I4)] out int returnCode);
     }
 
-    // A system label as the store hands it out: DeviceCount devices in a block of CoTaskMem
-    // memory that the store allocates and ClearDeviceList frees.
+    // A system label as the store hands it out, with its devices.
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     internal struct ST_MSF_SYSTEMLBL_SL_INFO
     {
@@ -375,69 +374,37 @@ namespace EZSocketDuo
         public int ProjectID;
         [MarshalAs(UnmanagedType.BStr)]
         public string Remark;
-        [MarshalAs(UnmanagedType.I4)]
-        public int DeviceCount;
-        public IntPtr Devices;
+        [MarshalAs(UnmanagedType.SafeArray, SafeArraySubType = VarEnum.VT_RECORD)]
+        public ST_MSF_SYSTEMLBL_SL_DEVICE[] Devices;
 
         public List<ST_MSF_SYSTEMLBL_SL_DEVICE> GetDeviceList()
         {
-            return ReadArray<ST_MSF_SYSTEMLBL_SL_DEVICE>(Devices, DeviceCount);
+            return new List<ST_MSF_SYSTEMLBL_SL_DEVICE>(Devices ?? new ST_MSF_SYSTEMLBL_SL_DEVICE[0]);
         }
 
         public void ClearDeviceList()
         {
-            FreeArray<ST_MSF_SYSTEMLBL_SL_DEVICE>(Devices, DeviceCount);
-            Devices = IntPtr.Zero;
-            DeviceCount = 0;
-        }
-
-        internal static List<T> ReadArray<T>(IntPtr block, int count)
-        {
-            var list = new List<T>();
-            int size = Marshal.SizeOf(typeof(T));
-            for (int i = 0; block != IntPtr.Zero && i < count; i++)
-            {
-                list.Add((T)Marshal.PtrToStructure(new IntPtr(block.ToInt64() + i * size), typeof(T)));
-            }
-            return list;
-        }
-
-        internal static void FreeArray<T>(IntPtr block, int count)
-        {
-            if (block == IntPtr.Zero)
-            {
-                return;
-            }
-            int size = Marshal.SizeOf(typeof(T));
-            for (int i = 0; i < count; i++)
-            {
-                Marshal.DestroyStructure(new IntPtr(block.ToInt64() + i * size), typeof(T));
-            }
-            Marshal.FreeCoTaskMem(block);
+            Devices = null;
         }
     }
 
-    // A system structure: ElemCount elements in a block of CoTaskMem memory that
-    // ClearSystemStructElems frees.
+    // A system structure with its elements.
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     internal struct ST_MSF_SYSTEMLBL_ST_INFO
     {
         [MarshalAs(UnmanagedType.I4)]
         public int SystemStructID;
-        [MarshalAs(UnmanagedType.I4)]
-        public int ElemCount;
-        public IntPtr Elems;
+        [MarshalAs(UnmanagedType.SafeArray, SafeArraySubType = VarEnum.VT_RECORD)]
+        public ST_MSF_SYSTEMLBL_ST_ELEM[] Elems;
 
         public List<ST_MSF_SYSTEMLBL_ST_ELEM> GetSystemStructElems()
         {
-            return ST_MSF_SYSTEMLBL_SL_INFO.ReadArray<ST_MSF_SYSTEMLBL_ST_ELEM>(Elems, ElemCount);
+            return new List<ST_MSF_SYSTEMLBL_ST_ELEM>(Elems ?? new ST_MSF_SYSTEMLBL_ST_ELEM[0]);
         }
 
         public void ClearSystemStructElems()
         {
-            ST_MSF_SYSTEMLBL_SL_INFO.FreeArray<ST_MSF_SYSTEMLBL_ST_ELEM>(Elems, ElemCount);
-            Elems = IntPtr.Zero;
-            ElemCount = 0;
+            Elems = null;
         }
     }
 }

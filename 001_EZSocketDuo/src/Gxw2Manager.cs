@@ -356,7 +356,7 @@ namespace EZSocketDuo
             }
             finally
             {
-                if (app != null)
+                if (app != null && Marshal.IsComObject(app))
                 {
                     Marshal.FinalReleaseComObject(app);
                 }
@@ -660,7 +660,7 @@ namespace EZSocketDuo
             }
             finally
             {
-                if (app != null)
+                if (app != null && Marshal.IsComObject(app))
                 {
                     Marshal.FinalReleaseComObject(app);
                 }
@@ -731,7 +731,7 @@ namespace EZSocketDuo
             }
             finally
             {
-                if (app != null)
+                if (app != null && Marshal.IsComObject(app))
                 {
                     Marshal.FinalReleaseComObject(app);
                 }
@@ -836,7 +836,7 @@ namespace EZSocketDuo
             }
             finally
             {
-                if (app != null)
+                if (app != null && Marshal.IsComObject(app))
                 {
                     Marshal.FinalReleaseComObject(app);
                 }
@@ -936,7 +936,7 @@ namespace EZSocketDuo
             }
             finally
             {
-                if (app != null)
+                if (app != null && Marshal.IsComObject(app))
                 {
                     Marshal.FinalReleaseComObject(app);
                 }
@@ -1016,7 +1016,7 @@ namespace EZSocketDuo
             }
             finally
             {
-                if (app != null)
+                if (app != null && Marshal.IsComObject(app))
                 {
                     Marshal.FinalReleaseComObject(app);
                 }
@@ -1059,7 +1059,7 @@ namespace EZSocketDuo
             }
             finally
             {
-                if (app != null)
+                if (app != null && Marshal.IsComObject(app))
                 {
                     Marshal.FinalReleaseComObject(app);
                 }
@@ -1137,7 +1137,7 @@ namespace EZSocketDuo
             }
             finally
             {
-                if (app != null)
+                if (app != null && Marshal.IsComObject(app))
                 {
                     Marshal.FinalReleaseComObject(app);
                 }
@@ -1350,7 +1350,7 @@ namespace EZSocketDuo
             }
             finally
             {
-                if (app != null)
+                if (app != null && Marshal.IsComObject(app))
                 {
                     Marshal.FinalReleaseComObject(app);
                 }
@@ -1567,7 +1567,7 @@ namespace EZSocketDuo
             }
             finally
             {
-                if (app != null)
+                if (app != null && Marshal.IsComObject(app))
                 {
                     Marshal.FinalReleaseComObject(app);
                 }
@@ -1681,7 +1681,7 @@ namespace EZSocketDuo
             }
             finally
             {
-                if (app != null)
+                if (app != null && Marshal.IsComObject(app))
                 {
                     Marshal.FinalReleaseComObject(app);
                 }

@@ -793,7 +793,7 @@ namespace EZSocketDuo
             }
             finally
             {
-                if (application != null)
+                if (application != null && Marshal.IsComObject(application))
                 {
                     Marshal.FinalReleaseComObject(application);
                 }
@@ -1127,7 +1127,7 @@ namespace EZSocketDuo
             }
             finally
             {
-                if (application != null)
+                if (application != null && Marshal.IsComObject(application))
                 {
                     Marshal.FinalReleaseComObject(application);
                 }
@@ -1270,7 +1270,7 @@ namespace EZSocketDuo
             }
             finally
             {
-                if (application != null)
+                if (application != null && Marshal.IsComObject(application))
                 {
                     Marshal.FinalReleaseComObject(application);
                 }
@@ -1528,7 +1528,7 @@ namespace EZSocketDuo
             }
             finally
             {
-                if (application != null)
+                if (application != null && Marshal.IsComObject(application))
                 {
                     Marshal.FinalReleaseComObject(application);
                 }
@@ -1811,7 +1811,7 @@ namespace EZSocketDuo
             }
             finally
             {
-                if (application != null)
+                if (application != null && Marshal.IsComObject(application))
                 {
                     Marshal.FinalReleaseComObject(application);
                 }
@@ -2007,7 +2007,7 @@ namespace EZSocketDuo
             }
             finally
             {
-                if (application != null)
+                if (application != null && Marshal.IsComObject(application))
                 {
                     Marshal.FinalReleaseComObject(application);
                 }

@@ -316,7 +316,7 @@ namespace EZSocketDuo
             }
             finally
             {
-                if (ezDuoApp != null)
+                if (ezDuoApp != null && Marshal.IsComObject(ezDuoApp))
                 {
                     Marshal.FinalReleaseComObject(ezDuoApp);
                 }
