@@ -364,7 +364,7 @@ namespace EZSocketDuo
             label.SetAttributeValue("dataType", dataType);
             label.SetAttributeValue("arrayCount", arrayCount);
             label.SetAttributeValue("projectID", projID);
-            XElement remark = variable.Descendants().FirstOrDefault(e => e.Name.LocalName == "remark");
+            XElement remark = variable.Descendants().FirstOrDefault(e => e.Name.LocalName == "remark" || (string)e.Attribute("name") == "xhtmlLabel");
             label.SetAttributeValue("remark", remark == null ? string.Empty : remark.Value);
 
             List<string> devices = ExplicitDevices(variable, structure, memberTypes, Math.Max(1, arrayCount));
@@ -386,7 +386,8 @@ namespace EZSocketDuo
         }
 
         // The addresses the XML gives: the label's own for an elementary type (an array counts up
-        // from it), one per member for a structure; null when it gives none.
+        // from it), one per member for a structure (GXW2 structMemberAddress, GXW3 member); null
+        // when it gives none.
         private static List<string> ExplicitDevices(XElement variable, XElement structure, List<int> memberTypes, int elements)
         {
             if (structure == null)
@@ -399,7 +400,7 @@ namespace EZSocketDuo
                 int step = memberTypes[0] == 10 ? 1 : WordSize(memberTypes[0]);
                 return Enumerable.Range(0, elements).Select(i => Offset(address, i * step)).ToList();
             }
-            Dictionary<string, string> members = variable.Descendants().Where(e => e.Name.LocalName == "structMemberAddress")
+            Dictionary<string, string> members = variable.Descendants().Where(e => e.Name.LocalName == "structMemberAddress" || e.Name.LocalName == "member")
                 .ToDictionary(e => NameOf(e), e => (string)e.Attribute("address"), StringComparer.OrdinalIgnoreCase);
             List<string> devices = structure.Elements("elem").Select(e => members.TryGetValue(NameOf(e), out string address) ? address : null).ToList();
             return elements == 1 && devices.All(d => !string.IsNullOrEmpty(d)) ? devices : null;

@@ -1786,7 +1786,7 @@ namespace EZSocketDuo
                     finally
                     {
                         //インポートに成功した場合はプロジェクトを保存して閉じる
-                        var close = (ret == Interface.DUO_ERR_NONE) ? EZDuoGXW3ApplicationController.GXW3CloseOption.OnlyHidden : EZDuoGXW3ApplicationController.GXW3CloseOption.WithoutSave;
+                        var close = (ret == Interface.DUO_ERR_NONE) ? EZDuoGXW3ApplicationController.GXW3CloseOption.Save | EZDuoGXW3ApplicationController.GXW3CloseOption.OnlyHidden : EZDuoGXW3ApplicationController.GXW3CloseOption.WithoutSave;
                         retC = ctlGxw3.CloseProject(pDuoProject, close);
                         if (ret == Interface.DUO_ERR_NONE && retC != Interface.DUO_ERR_NONE)
                         {
