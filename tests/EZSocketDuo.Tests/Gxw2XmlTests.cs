@@ -18,7 +18,7 @@ namespace EZSocketDuo.Tests
             "<addData><data handleUnknown=\"implementation\"><title name=\"Status\"/></data></addData>" +
             "<documentation><xhtml " + X + ">status</xhtml></documentation></dataType>";
 
-        const string Sample = Head +
+        internal const string Sample = Head +
             "<types><dataTypes>" + StructType + "</dataTypes><pous>" +
             "<pou name=\"MAIN_UUU\" pouType=\"program\"><interface>" +
             "<localVars constant=\"false\" retain=\"false\"><variable name=\"bWork\"><type><BOOL/></type></variable></localVars>" +

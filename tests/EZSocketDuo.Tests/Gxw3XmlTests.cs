@@ -20,7 +20,7 @@ namespace EZSocketDuo.Tests
                 + more + "</addData></variable>";
         }
 
-        private static readonly string Sample =
+        internal static readonly string Sample =
             "<?xml version=\"1.0\" encoding=\"utf-16\"?>"
             + "<project xmlns=\"http://www.plcopen.org/xml/tc6_0201\" xmlns:x=\"http://www.w3.org/1999/xhtml\"><types><dataTypes>"
             + "<dataType name=\"E_Alias\"><baseType><INT/></baseType></dataType>"
