@@ -91,7 +91,7 @@ namespace EZSocketDuo
             }
             else
             {
-                ret = (closeOptions & CloseSave) != 0 && session.Dirty ? Save(session) : Gxw2Ok;
+                ret = (closeOptions & CloseSave) != 0 && session.Dirty ? Save(session, Gxw2Ok, Gxw2SaveFailed, Gxw2SaveFailed) : Gxw2Ok;
                 CloseSession(processID);
             }
             return S_OK;
@@ -100,25 +100,8 @@ namespace EZSocketDuo
         public int ProjectSave(byte[] processID, out int ret)
         {
             Session session = FindSession(processID);
-            ret = session == null ? Gxw2CallIdInvalid : Save(session);
+            ret = session == null ? Gxw2CallIdInvalid : Save(session, Gxw2Ok, Gxw2SaveFailed, Gxw2SaveFailed);
             return S_OK;
-        }
-
-        private static int Save(Session session)
-        {
-            if (session.ReadOnly)
-            {
-                return Gxw2SaveFailed;
-            }
-            try
-            {
-                Commit(session);
-                return Gxw2Ok;
-            }
-            catch (IOException)
-            {
-                return Gxw2SaveFailed;
-            }
         }
 
         // Save type 0 saves into a workspace: newProjectPath is the project folder, whose parent
@@ -150,7 +133,7 @@ namespace EZSocketDuo
                 session.Key = KeyOf(newProjectPath);
                 session.FilePath = file;
                 session.ReadOnly = false;
-                ret = Save(session);
+                ret = Save(session, Gxw2Ok, Gxw2SaveFailed, Gxw2SaveFailed);
             }
             return S_OK;
         }

@@ -93,7 +93,7 @@ namespace EZSocketDuo
                 ret = Gxw3BadArgument;
                 return S_OK;
             }
-            ret = (closeOptions & CloseSave) != 0 && session.Dirty ? Gxw3Save(session) : Gxw3Ok;
+            ret = (closeOptions & CloseSave) != 0 && session.Dirty ? Save(session, Gxw3Ok, Gxw3AccessDenied, Gxw3SaveFailed) : Gxw3Ok;
             CloseSession(processID);
             return S_OK;
         }
@@ -101,25 +101,8 @@ namespace EZSocketDuo
         public int SaveProject(byte[] processID, out int ret)
         {
             Session session = FindSession(processID);
-            ret = session == null ? Gxw3BadArgument : Gxw3Save(session);
+            ret = session == null ? Gxw3BadArgument : Save(session, Gxw3Ok, Gxw3AccessDenied, Gxw3SaveFailed);
             return S_OK;
-        }
-
-        private static int Gxw3Save(Session session)
-        {
-            if (session.ReadOnly)
-            {
-                return Gxw3AccessDenied;
-            }
-            try
-            {
-                Commit(session);
-                return Gxw3Ok;
-            }
-            catch (IOException)
-            {
-                return Gxw3SaveFailed;
-            }
         }
 
         public int SaveAsProject(byte[] processID, string newProjectPath, string newTitle, int saveType, int inheritanceRights, out int ret)
@@ -144,7 +127,7 @@ namespace EZSocketDuo
                 session.Key = KeyOf(newProjectPath);
                 session.FilePath = newProjectPath;
                 session.ReadOnly = false;
-                ret = Gxw3Save(session);
+                ret = Save(session, Gxw3Ok, Gxw3AccessDenied, Gxw3SaveFailed);
             }
             return S_OK;
         }

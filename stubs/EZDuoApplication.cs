@@ -101,6 +101,25 @@ namespace EZSocketDuo
             }
         }
 
+        // Saves the session unless it is read-only: ok, or the code for a read-only session or for
+        // a write that failed.
+        private static int Save(Session session, int ok, int readOnly, int failed)
+        {
+            if (session.ReadOnly)
+            {
+                return readOnly;
+            }
+            try
+            {
+                Commit(session);
+                return ok;
+            }
+            catch (IOException)
+            {
+                return failed;
+            }
+        }
+
         // Writes the session's file and registers the disclosed labels of a workspace project.
         private static void Commit(Session session)
         {
