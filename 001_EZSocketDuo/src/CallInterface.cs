@@ -291,7 +291,8 @@ namespace EZSocketDuo
     }
 
     // The two interfaces of the workspace service and the system-label store that the coclass
-    // implements; the methods are those of EZDuoApplication, in its order.
+    // implements; the methods are those of EZDuoApplication, in its order. The server's type
+    // library, which gives the real IIDs, is not at hand: the two below are new ones.
     [ComImport, Guid("E1CCEE73-6114-46C3-9B17-A09070C1F8D1"),
      InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     internal interface IEZDuoMSF_ServiceManager
