@@ -26,9 +26,10 @@ namespace EZSocketDuo.Tests
         [Fact]
         public void TraceLog_WithLogPathSet_ACallWritesItsStartArgumentsAndNamedReturn()
         {
-            const string Key = @"SOFTWARE\MELVIRIX\EZSocketDuo\CurrentVersion\";
+            // The key the library's logger reads.
+            string keyName = (string)typeof(EZSocketDuoLogger).GetField("EZSocketDuoRegistryKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
             string logDir = TestEnv.NewFolder();
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(Key))
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(keyName))
                 key.SetValue("LogPath", logDir);
             try
             {
@@ -36,7 +37,7 @@ namespace EZSocketDuo.Tests
             }
             finally
             {
-                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(Key))
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(keyName))
                     key.DeleteValue("LogPath", false);
             }
 
