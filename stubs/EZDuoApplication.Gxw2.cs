@@ -211,10 +211,7 @@ namespace EZSocketDuo
             }
             else
             {
-                using (var writer = new StreamWriter(xmlPath, false, new UTF8Encoding(false)))
-                {
-                    new XDocument(new XDeclaration("1.0", "utf-8", null), new XElement(project)).Save(writer);
-                }
+                WriteProjectXml(project, xmlPath, new UTF8Encoding(false));
                 ret = Gxw2Ok;
             }
             return S_OK;

@@ -205,10 +205,7 @@ namespace EZSocketDuo
             }
             else
             {
-                using (var writer = new StreamWriter(xmlPath, false, new UnicodeEncoding(false, true)))
-                {
-                    new XDocument(new XDeclaration("1.0", "utf-16", null), new XElement(project)).Save(writer);
-                }
+                WriteProjectXml(project, xmlPath, new UnicodeEncoding(false, true));
                 ret = Gxw3Ok;
             }
             return S_OK;

@@ -12,6 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Xml.Linq;
 
 namespace EZSocketDuo
@@ -229,6 +230,15 @@ namespace EZSocketDuo
                         MergeByKey(project, new[] { part }, e => string.Empty);
                         break;
                 }
+            }
+        }
+
+        // Writes a project XML file in the given encoding, declaring it.
+        private static void WriteProjectXml(XElement project, string path, Encoding encoding)
+        {
+            using (var writer = new StreamWriter(path, false, encoding))
+            {
+                new XDocument(new XDeclaration("1.0", encoding.WebName, null), new XElement(project)).Save(writer);
             }
         }
 
