@@ -47,7 +47,7 @@ namespace EZSocketLog
         /// <summary>
         /// トレースログの基本情報の書式
         /// </summary>
-        private const string BaseTraceLogInfoFormat = "[{0:yyyy/MM/dd hh:mm:ss.fff}]    {1}";
+        private const string BaseTraceLogInfoFormat = "[{0:yyyy/MM/dd HH:mm:ss.fff}]    {1}";
 
         /// <summary>
         /// レジストリの値の名前
@@ -72,7 +72,7 @@ namespace EZSocketLog
         /// <summary>
         /// サブディレクトリ名の書式
         /// </summary>
-        private const string SubDirectoryFormat = "{0:yyyyMMdd_hhmmssfff}_{1}_{2}";
+        private const string SubDirectoryFormat = "{0:yyyyMMdd_HHmmssfff}_{1}_{2}";
 
         /// <summary>
         /// 出力引数ログの書式
@@ -686,7 +686,7 @@ namespace EZSocketLog
             {
                 using (MemoryStream ms = new MemoryStream())
                 {
-                    using (StreamWriter sw = new StreamWriter(ms, Encoding.UTF8))
+                    using (StreamWriter sw = new StreamWriter(ms, new UTF8Encoding(false)))
                     {
                         // XML化（シリアライズ）する
                         serializer.Serialize(sw, obj);

@@ -34,6 +34,7 @@ namespace EZSocketDuo.Tests
             try
             {
                 Assert.Equal(0, new GenericUtility().ExtractLabel(Gxw2XmlTests.Sample, out _, out _));
+                Assert.Equal(0, new GenericUtility().GetPlcTypeList(out _));
             }
             finally
             {
@@ -51,6 +52,9 @@ namespace EZSocketDuo.Tests
             string outFolder = Path.Combine(logDir, lines[3].Split('"')[1]);
             Assert.StartsWith("InterfaceLabelList,Count : 4", File.ReadAllText(Path.Combine(outFolder, "interfaceList")));
             Assert.StartsWith("ParameterLabelList,Count : 3", File.ReadAllText(Path.Combine(outFolder, "parameterList")));
+            // An argument dumped as XML starts with its declaration, not a byte order mark.
+            string plcFolder = Path.Combine(logDir, lines.Last(l => l.StartsWith("Output arguments")).Split('"')[1]);
+            Assert.Equal((byte)'<', File.ReadAllBytes(Path.Combine(plcFolder, "plcInfoList"))[0]);
         }
 
         [Fact]
