@@ -232,11 +232,10 @@ namespace EZSocketDuo
             return S_OK;
         }
 
+        // The stand-in checks no user name or password.
         public int OpenProjectWithPassword(string projectPath, ushort timeOut, int userInterfaceMode, string userName, string password, byte[] processID, out bool isReadOnly, out int ret)
         {
-            isReadOnly = false;
-            ret = 0;
-            return E_NOTIMPL;
+            return OpenProject(projectPath, timeOut, userInterfaceMode, processID, out isReadOnly, out ret);
         }
 
         public int GetPlcType(byte[] processID, out uint plcType, out uint plcSeries, out int ret)

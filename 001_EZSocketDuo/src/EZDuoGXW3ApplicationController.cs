@@ -5,8 +5,8 @@
  * the COM method. If that call returns SOk or SFalse, the vendor status from its out parameter
  * goes through ConvertToReturnCode; any other return becomes ResultErrorEZSocketDuoCOM. The open
  * methods hand back a 32-byte callID, which the caller passes to the later per-project calls and
- * finally to CloseProject. ContactProject runs IsProjectOpen and then OpenProject, so a file
- * already held by another process is reported instead of opened again.
+ * finally to CloseProject. ContactProject runs IsProjectOpen and then OpenProjectWithPassword, so
+ * a file already held by another process is reported instead of opened again.
  */
 using System;
 using System.IO;
@@ -690,13 +690,14 @@ namespace EZSocketDuo
         /// <summary>
         /// Opens the project hidden, and only when no process already has it. Traced cases: if the
         /// query fails, its code is returned with callID null and isOpen false; a count of 2
-        /// returns ResultErrorProjectAlreadyOpened (0x2C); a count of 0 returns the OpenProject
-        /// code, and isOpen is true only when that code is ResultSuccess.
+        /// returns ResultErrorProjectAlreadyOpened (0x2C); a count of 0 returns the code of
+        /// OpenProjectWithPassword with the caller's credentials, and isOpen is true only when
+        /// that code is ResultSuccess.
         /// </summary>
         internal int ContactProject(IQwProject projectInfo, string userName, string password, out byte[] callID, out bool isReadOnly, out bool isOpen)
         {
             // The presets leave every out defined on the early paths; callID stays null unless
-            // OpenProject is reached.
+            // OpenProjectWithPassword is reached.
             callID = null;
             isReadOnly = false;
             isOpen = false;
@@ -714,10 +715,10 @@ namespace EZSocketDuo
                 if (processCount <= 0)
                 {
                     //Gx works3でオーテイン
-                    returnValue = this.OpenProject(projectInfo, GXW3CallMode.Hide, out callID, out isReadOnly);
+                    returnValue = this.OpenProjectWithPassword(projectInfo, GXW3CallMode.Hide, userName, password, out callID, out isReadOnly);
 
-                    // OpenProject assigns callID even when it fails, so isOpen, not callID, tells
-                    // whether the project was opened.
+                    // OpenProjectWithPassword assigns callID even when it fails, so isOpen, not
+                    // callID, tells whether the project was opened.
                     if (returnValue == ResultSuccess)
                     {
                         isOpen = true;

@@ -418,7 +418,7 @@ namespace EZSocketDuo {
 			int retryCount = 0;
 			int comResult = 0;
 			do {
-				comResult = this.iEZDuoMSFSysLbl.OpenMMS(rootPath, projName, (short)AppType.Assign, ref version, out instanceID, out projID, out apiResult);
+				comResult = this.iEZDuoMSFSysLbl.OpenMMS(rootPath, projName, (short)AppType.Reference, ref version, out instanceID, out projID, out apiResult);
 				retryCount++;
 			} while (retryCodeTable.Contains(apiResult) && retryCount <= MaxRetryCount);
 

@@ -539,6 +539,7 @@ namespace EZSocketDuo
                                             {
                                                 existProj = new XmlGxw2Project();
                                                 existProj.Load(tmpPath);
+                                                try { File.Delete(tmpPath); } catch { }
 
                                                 List<XmlGxw2GlobalLabelList> globalList = new List<XmlGxw2GlobalLabelList> (existProj.GlobalLabel);
                                                 foreach(var global in globalList.FindAll(x => TemplateProject.IsSDComment(x.Comment)))
@@ -630,6 +631,7 @@ namespace EZSocketDuo
                                                 margeProj.Save(margedPath);
 
                                                 result = projController.ImportXml(contactInfo, margedPath);
+                                                try { File.Delete(margedPath); } catch { }
                                             }
 
                                             if (result == ResultSuccess)
@@ -899,7 +901,7 @@ namespace EZSocketDuo
                                             for (int j = 0; j < projInfo.Length; j++)
                                             {
                                                 string plcName = projInfo[j].CPUTypeName;
-                                                int foundIdx = plcList.FindIndex(x => x.Name.Equals(plcName, StringComparison.Ordinal));
+                                                int foundIdx = plcList.FindIndex(x => x.InternalName.Equals(plcName, StringComparison.Ordinal));
                                                 if (foundIdx >= 0)
                                                 {
                                                     ST_MSF_SERVICEMGR_PROJECT_STATUS projStats = default(ST_MSF_SERVICEMGR_PROJECT_STATUS);
@@ -1535,6 +1537,7 @@ namespace EZSocketDuo
                                                                             }
 
                                                                             result = projController.ImportXml(contactInfo1, outputFileName);
+                                                                            try { File.Delete(outputFileName); } catch { }
                                                                         }
                                                                         finally
                                                                         {

@@ -42,7 +42,7 @@ namespace EZSocketDuo
 							string workspaceName = WorkspaceName;
 							if (is1FileStyle)
 							{
-								if (workspaceName.CompareTo("") != 0)
+								if (workspaceName == null || workspaceName.CompareTo("") != 0)
 								{
 									return false;
 								}

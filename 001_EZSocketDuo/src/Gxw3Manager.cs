@@ -743,6 +743,10 @@ namespace EZSocketDuo
                                 //解析ブロックオブジェクトの配置が行われなかった場合の警告は、正常だが作り直しを促す表示を行う
                                 case ResultErrorObjectsSkipped:
                                     ret = controller.SaveProject(pDuoProject);
+                                    if (ret == Interface.DUO_ERR_NONE)
+                                    {
+                                        ret = ResultErrorObjectsSkipped;
+                                    }
                                     break;
                             }
                             
@@ -1776,6 +1780,7 @@ namespace EZSocketDuo
                         }
 
                         ret = ctlGxw3.ImportXml(pDuoProject, temporalFilePath);
+                        try { File.Delete(temporalFilePath); } catch { }
 
                         if (ret != Interface.DUO_ERR_NONE)
                         {

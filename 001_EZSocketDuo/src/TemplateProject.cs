@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security;
 
 
 using System.Text.RegularExpressions;
@@ -296,6 +297,7 @@ namespace EZSocketDuo
                                 prmLabel.DataType = (PrimitiveType)ConvertDataType(label.DataType);
                                 prmLabel.Value = label.ConstantValue;
                                 prmLabel.Comment = "";
+                                prmLabel.RealName = CreateRealName(prmLabel.Name);
 
                                 TemplateProject.LabelAttribute attribute;
                                 if (ConvertLabelToAttribute(label, out attribute))
@@ -1079,8 +1081,8 @@ namespace EZSocketDuo
             // プロジェクトデータをXMLに変換
             string xmlText = this.GetXmlString();
 
-            xmlText = Regex.Replace(xmlText, "UUU", uuu, RegexOptions.IgnoreCase);
-            xmlText = Regex.Replace(xmlText, "EEE", eee, RegexOptions.IgnoreCase);
+            xmlText = Regex.Replace(xmlText, "UUU", m => SecurityElement.Escape(uuu), RegexOptions.IgnoreCase);
+            xmlText = Regex.Replace(xmlText, "EEE", m => SecurityElement.Escape(eee), RegexOptions.IgnoreCase);
             xmlText = Regex.Replace(xmlText, "III", iii.ToString(), RegexOptions.IgnoreCase);
 
             this.LoadXml(xmlText);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security;
 using System.Xml;
 using System.Collections;
 using EZSocketDuo;
@@ -400,6 +401,7 @@ namespace EZSocketDuo
                 newLabel.DataType = (PrimitiveType)ConvertDataType(label.DataType);
                 newLabel.Value = label.ConstantValue;
                 newLabel.Comment = label.Comment;
+                newLabel.RealName = CreateRealName(newLabel.Name);
                 LabelAttribute attribute;
                 if (ConvertLabelToAttribute(label, out attribute))
                 {
@@ -1613,8 +1615,8 @@ namespace EZSocketDuo
     private void RenameProjectItems(string uuu, string eee, int iii)
     {
       string xml = this.GetXmlString();
-      xml = Regex.Replace(xml, "UUU", uuu, RegexOptions.IgnoreCase);
-      xml = Regex.Replace(xml, "EEE", eee, RegexOptions.IgnoreCase);
+      xml = Regex.Replace(xml, "UUU", m => SecurityElement.Escape(uuu), RegexOptions.IgnoreCase);
+      xml = Regex.Replace(xml, "EEE", m => SecurityElement.Escape(eee), RegexOptions.IgnoreCase);
       xml = Regex.Replace(xml, "III", iii.ToString(), RegexOptions.IgnoreCase);
       this.LoadXml(xml);
     }

@@ -411,7 +411,7 @@ namespace EZSocketDuo
                 xmlInstance.addData.data.handleUnknown = "implementation";
             }
 
-            xmlInstance.addData.data.sysLabel = sysLbl.GetXmlInstance();
+            xmlInstance.addData.data.sysLabel = (sysLbl == null) ? null : sysLbl.GetXmlInstance();
             this.UpdateXmlText();
         }
     }

@@ -206,7 +206,7 @@ namespace EZSocketDuo
             // マージ対象がある場合は、Configurationを更新する。
             if (mergeTarget.Count > 0)
             {
-                var tempGlobalVal = new List<Gxw2XmlParser.varList>(config.globalVars);
+                var tempGlobalVal = new List<Gxw2XmlParser.varList>(config.globalVars ?? new Gxw2XmlParser.varList[0]);
 
                 // 要素を削除
                 tempGlobalVal.RemoveAll(x => x.name == margeList.dataName);
@@ -454,7 +454,7 @@ namespace EZSocketDuo
         /// </summary>
         private void ApplyCommentToXmlData()
         {
-            if (string.IsNullOrEmpty(this.comment))
+            if (string.IsNullOrEmpty(this.comment) && this.varListArray.All(x => null == x.documentation))
             {
                 return;
             }

@@ -143,14 +143,14 @@ namespace EZSocketDuo
 
             // ボディー
             List<Body> currentBodyList = new List<Body>();
-            foreach (var pouBody in margePou.Bodys)
+            foreach (var pouBody in margePou.Bodys ?? new List<Body>())
             {
-                if (Bodys.FirstOrDefault(x => x.XmlText.Equals(pouBody.XmlText, System.StringComparison.OrdinalIgnoreCase)) == null)
+                if (Bodys == null || Bodys.FirstOrDefault(x => x.XmlText.Equals(pouBody.XmlText, System.StringComparison.OrdinalIgnoreCase)) == null)
                 {
                     currentBodyList.Add(pouBody);
                 }
             }
-            var bodys = new List<Body>(Bodys);
+            var bodys = new List<Body>(Bodys ?? new List<Body>());
             bodys.AddRange(currentBodyList);
             Bodys = bodys;
             xmlInstance.body = ConvertBodysToXmlData(Bodys);
@@ -201,7 +201,7 @@ namespace EZSocketDuo
 
         public void AddAutoGenerationProgram()
         {
-            List<Body> bodyList = new List<Body>(Bodys);
+            List<Body> bodyList = new List<Body>(Bodys ?? new List<Body>());
             bodyList.Insert(0, Body.CreateUneditableCommentBody());
             Bodys = bodyList;
             xmlInstance.body = ConvertBodysToXmlData(Bodys);
@@ -220,7 +220,7 @@ namespace EZSocketDuo
 
         private void ApplyCommentToXmlData()
         {
-            if (string.IsNullOrEmpty(comment))
+            if (string.IsNullOrEmpty(comment) && xmlInstance.documentation == null)
             {
                 return;
             }

@@ -244,8 +244,8 @@ namespace EZSocketDuo
     // documentationを展開して追加
     private void ApplyCommentToXmlData()
     {
-      // An empty comment leaves any existing documentation text untouched.
-      if (string.IsNullOrEmpty(comment))
+      // An empty comment clears existing documentation text and adds none.
+      if (string.IsNullOrEmpty(comment) && xmlInstance.documentation == null)
       { 
         return;
       }

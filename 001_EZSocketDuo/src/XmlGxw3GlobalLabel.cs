@@ -261,6 +261,7 @@ namespace EZSocketDuo
                 new Dictionary<SystemLabelAttributeType, string>() {
                 {  SystemLabelAttributeType.None , string.Empty},
                 {   SystemLabelAttributeType.Global ,    "Global"},
+                {   SystemLabelAttributeType.Local ,    "Local"},
                 {   SystemLabelAttributeType.Share ,    "Share"},
                 {   SystemLabelAttributeType.Link ,    "Link"},
                 {   SystemLabelAttributeType.InOut ,    "I/O"},

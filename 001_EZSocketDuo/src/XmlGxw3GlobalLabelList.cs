@@ -179,7 +179,7 @@ namespace EZSocketDuo
             // プロジェクトデータに反映
             if (addList.Count > 0)
             {
-                List<varList> varListArray = new List<varList>(config.globalVars);
+                List<varList> varListArray = new List<varList>(config.globalVars ?? new varList[0]);
                 varListArray.RemoveAll(x => x.name == margeList.dataName);    // 該当アドレスリストの削除
                 varListArray.AddRange(this.varListArray);
                 config.globalVars = varListArray.ToArray();
@@ -451,7 +451,7 @@ namespace EZSocketDuo
         /// </summary>
         private void ApplyCommentToXmlData()
         {
-            if (string.IsNullOrEmpty(this.comment)) return;
+            if (string.IsNullOrEmpty(this.comment) && this.varListArray.All(x => null == x.documentation)) return;
 
             foreach (varList varList in this.varListArray)
             {

@@ -98,7 +98,7 @@ namespace EZSocketDuo
             Gxw3XmlParser.bodyLD bodyLD = (margedbodysList[0].GetXmlInstance().Item as Gxw3XmlParser.bodyLD);
             ChangeBody(bodyLD.Items, nextLocalID, nextPosition);
 
-            List<object> newBodyItemsList = new List<object>(bodyLDOld.Items);
+            List<object> newBodyItemsList = new List<object>(bodyLDOld.Items ?? new object[0]);
             if (bodyLD.Items != null)
             {
                 List<object> margedbodyItemsList = new List<object>(bodyLD.Items);
@@ -178,7 +178,7 @@ namespace EZSocketDuo
         }
         private void ApplyCommentToXmlData()
         {
-            if (string.IsNullOrEmpty(comment)) { return; }
+            if (string.IsNullOrEmpty(comment) && xmlInstance.documentation == null) { return; }
             /****************************************
             * ドキュメント要素がない場合は生成
             ****************************************/
@@ -196,7 +196,7 @@ namespace EZSocketDuo
         private ulong GetLocalIdOnHighValue(object[] bodyItems)
         {
             List<ulong> localIDList = new List<ulong>();
-            foreach (object item in bodyItems)
+            foreach (object item in bodyItems ?? new object[0])
             {
                 if (item is Gxw3XmlParser.bodyFBDActionBlock)
                 {
@@ -443,7 +443,7 @@ namespace EZSocketDuo
             * ソート
             ****************************************/
             localIDList.Sort();
-            return localIDList.Last();
+            return localIDList.LastOrDefault();
         }
         private void SetLocalIdListFromConnectInfo(Gxw3XmlParser.connectionPointInfoData[] connectInfoDatas, List<ulong> localIDList)
         {
@@ -466,7 +466,7 @@ namespace EZSocketDuo
         private decimal GetPositionOnHighValue(object[] bodyItems)
         {
             List<decimal> positionList = new List<decimal>();
-            foreach (object item in bodyItems)
+            foreach (object item in bodyItems ?? new object[0])
             {
                 if (item is Gxw3XmlParser.bodyFBDActionBlock)
                 {
@@ -622,7 +622,7 @@ namespace EZSocketDuo
             * ソート
             ****************************************/
             positionList.Sort();
-            return positionList.Last();
+            return positionList.LastOrDefault();
         }
 
         private void SetPositionListFromConnectInfo(object[] objects, List<decimal> positionList)

@@ -275,7 +275,7 @@ namespace EZSocketDuo
                 {
                     if ((info.Item is projectFolders))
                     {
-                        var folders = new List<projectFoldersFolder>(((projectFolders)info.Item).folder);
+                        var folders = new List<projectFoldersFolder>(((projectFolders)info.Item).folder ?? new projectFoldersFolder[0]);
                         folders.Add(AddProjectFloder.xmlInstance);
                         ((projectFolders)info.Item).folder = folders.ToArray();
                         exist = true;

@@ -298,8 +298,8 @@ namespace EZSocketDuo
         /// </summary>
         private void ApplyCommentToXmlData()
         {
-            // 空である場合、何もしない
-            if (true == string.IsNullOrEmpty(comment))
+            // 空で要素にコメントもない場合、何もしない
+            if ((true == string.IsNullOrEmpty(comment)) && (null == xmlInstance.documentation))
             {
                 return;
             }

@@ -212,6 +212,28 @@ namespace EZSocketDuo.Tests
         }
 
         [Fact]
+        public void ClearingAStructureComment_ClearsItInTheXml()
+        {
+            var project = Load(Sample);
+            Assert.Equal("status", project.StructData.Single().Comment);
+
+            project.StructData.Single().Comment = "";
+
+            Assert.Equal("", Load(project.GetXmlString()).StructData.Single().Comment);
+        }
+
+        [Fact]
+        public void MargingLabelsIntoAConfigurationWithoutGlobalLabels_WritesTheMergedList()
+        {
+            var list = Load(Sample).GlobalLabel.Single();
+            var config = new Gxw2XmlParser.projectInstancesConfiguration();
+
+            list.Marge(config, Load(Sample.Replace("bEEE_Start", "bEEE_Stop")).GlobalLabel.Single());
+
+            Assert.Contains(config.globalVars.SelectMany(x => x.variable), v => v.name == "bEEE_Stop");
+        }
+
+        [Fact]
         public void AddAutoGenerationProgram_PutsTheUneditableCommentBodyFirst()
         {
             var project = Load(Sample);

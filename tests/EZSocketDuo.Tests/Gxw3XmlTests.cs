@@ -127,5 +127,27 @@ namespace EZSocketDuo.Tests
             Assert.Empty(reloaded.StructData);
             Assert.Equal(xml, reloaded.GetXmlString());
         }
+
+        [Fact]
+        public void ClearingAStructureComment_ClearsItInTheXml()
+        {
+            var project = Load(Sample.Replace("</struct></baseType>", "</struct></baseType><documentation><x:html>Motor</x:html></documentation>"));
+            Assert.Equal("Motor", project.StructData.Single().Comment);
+
+            project.StructData.Single().Comment = "";
+
+            Assert.Equal("", Load(project.GetXmlString()).StructData.Single().Comment);
+        }
+
+        [Fact]
+        public void MargingLabelsIntoAConfigurationWithoutGlobalLabels_WritesTheMergedList()
+        {
+            var list = Load(Sample).GlobalLabel.Single();
+            var config = new Gxw3XmlParser.projectInstancesConfiguration();
+
+            list.Marge(config, Load(Sample.Replace("EEE_Start", "EEE_Stop")).GlobalLabel.Single());
+
+            Assert.Contains(config.globalVars.SelectMany(x => x.variable), v => v.name == "EEE_Stop");
+        }
     }
 }
