@@ -84,17 +84,16 @@ namespace EZSocketDuo
             }
 
             // Body
+            List<Body> bodys = new List<Body>();
             if (xmlInstance.body != null)
             {
-                List<Body> bodys = new List<Body>();
                 foreach (Gxw2XmlParser.body xmlBodyInstance in xmlInstance.body)
                 {
                     Body addBody = new Body(xmlBodyInstance);
                     bodys.Add(addBody);
                 }
-
-                instance.Bodys = bodys;
             }
+            instance.Bodys = bodys;
 
             instance.xmlInstance = xmlInstance;
 
@@ -143,14 +142,14 @@ namespace EZSocketDuo
 
             // ボディー
             List<Body> currentBodyList = new List<Body>();
-            foreach (var pouBody in margePou.Bodys ?? new List<Body>())
+            foreach (var pouBody in margePou.Bodys)
             {
-                if (Bodys == null || Bodys.FirstOrDefault(x => x.XmlText.Equals(pouBody.XmlText, System.StringComparison.OrdinalIgnoreCase)) == null)
+                if (Bodys.FirstOrDefault(x => x.XmlText.Equals(pouBody.XmlText, System.StringComparison.OrdinalIgnoreCase)) == null)
                 {
                     currentBodyList.Add(pouBody);
                 }
             }
-            var bodys = new List<Body>(Bodys ?? new List<Body>());
+            var bodys = new List<Body>(Bodys);
             bodys.AddRange(currentBodyList);
             Bodys = bodys;
             xmlInstance.body = ConvertBodysToXmlData(Bodys);
@@ -201,7 +200,7 @@ namespace EZSocketDuo
 
         public void AddAutoGenerationProgram()
         {
-            List<Body> bodyList = new List<Body>(Bodys ?? new List<Body>());
+            List<Body> bodyList = new List<Body>(Bodys);
             bodyList.Insert(0, Body.CreateUneditableCommentBody());
             Bodys = bodyList;
             xmlInstance.body = ConvertBodysToXmlData(Bodys);
