@@ -299,7 +299,7 @@ namespace EZSocketLog
                     if (fieldInfo.FieldType == typeof(int) && fieldInfo.IsStatic && fieldInfo.IsLiteral)
                     {
                         // 終了コードの情報を辞書に格納する
-                        this.ReturnCodeTable.Add(fieldInfo.Name, (int) fieldInfo.GetValue(fieldInfo.Name));
+                        this.ReturnCodeTable.Add(fieldInfo.Name, (int) fieldInfo.GetValue(null));
                     }
                 }
             }
