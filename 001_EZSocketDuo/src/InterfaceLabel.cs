@@ -24,14 +24,14 @@ namespace EZSocketDuo {
 		/// </summary>
 		public bool IsIOAccess {
 			get {
-				return ((this.InterfaceType & 2) == 2 ? true : false);
+				return ((this.InterfaceType & IOAccessInterface) == IOAccessInterface ? true : false);
 			}
 			set {
 				if(value) {
-					this.InterfaceType |= 2;
+					this.InterfaceType |= IOAccessInterface;
 				}
 				else {
-					this.InterfaceType &= ~2;
+					this.InterfaceType &= ~IOAccessInterface;
 				}
 			}
 		}
@@ -41,14 +41,14 @@ namespace EZSocketDuo {
 		/// </summary>
 		public bool IsIOAccessVisible {
 			get {
-				return ((this.EditStatus & 2) == 2 ? true : false);
+				return ((this.EditStatus & EditStatusIOVisibility) == EditStatusIOVisibility ? true : false);
 			}
 			set {
 				if(value == true) {
-					this.EditStatus |= 2;
+					this.EditStatus |= EditStatusIOVisibility;
 				}
 				else {
-					this.EditStatus &= ~2;
+					this.EditStatus &= ~EditStatusIOVisibility;
 				}
 
 			}
@@ -59,14 +59,14 @@ namespace EZSocketDuo {
 		/// </summary>
 		public bool IsMonitor {
 			get {
-				return ((this.InterfaceType & 1) == 1 ? true : false);
+				return ((this.InterfaceType & MonitoringInterface) == MonitoringInterface ? true : false);
 			}
 			set {
 				if(value) {
-					this.InterfaceType |= 1;
+					this.InterfaceType |= MonitoringInterface;
 				}
 				else {
-					this.InterfaceType &= ~1;
+					this.InterfaceType &= ~MonitoringInterface;
 				}
 			}
 		}
@@ -76,14 +76,14 @@ namespace EZSocketDuo {
 		/// </summary>
 		public bool IsMonitorVisible {
 			get {
-				return ((this.EditStatus & 1) == 1 ? true : false);
+				return ((this.EditStatus & EditStatusMonitoringVisibility) == EditStatusMonitoringVisibility ? true : false);
 			}
 			set {
 				if(value == true) {
-					this.EditStatus |= 1;
+					this.EditStatus |= EditStatusMonitoringVisibility;
 				}
 				else {
-					this.EditStatus &= ~1;
+					this.EditStatus &= ~EditStatusMonitoringVisibility;
 				}
 
 			}
