@@ -36,7 +36,7 @@ namespace EZSocketDuo
     {
       if (templateLabelName == null || equipmentName == null)
       {
-        return string.Empty; ;
+        return string.Empty;
       }
       // Every occurrence is replaced: "EEE_Start" with "Pump1" gives "Pump1_Start". A null
       // argument gives an empty string.

@@ -16,8 +16,7 @@ namespace EZSocketDuo
         internal static string ConvertLabelName(
             string templateLabelName, string unitName, string equipmentName)
         {
-            string convertedLabelName = templateLabelName;
-            convertedLabelName = ConvertLabelName(convertedLabelName, unitName);
+            string convertedLabelName = ConvertLabelName(templateLabelName, unitName);
             convertedLabelName = Equipment.ConvertLabelName(convertedLabelName, equipmentName);
 
             return convertedLabelName;
