@@ -192,15 +192,15 @@ namespace EZSocketDuo
                     }
                     else if (projectInfo == null || projectInfo.IsValid() == false)
                     {
-                        result = 4;
+                        result = ResultErrorParameter1Invalid;
                     }
                     else if (title == null)
                     {
-                        result = 5;
+                        result = ResultErrorParameter2Invalid;
                     }
                     else if (string.IsNullOrWhiteSpace(plcType))
                     {
-                        result = 6;
+                        result = ResultErrorParameter3Invalid;
                     }
                     else
                     {
@@ -399,23 +399,23 @@ namespace EZSocketDuo
                     }
                     else if (projectInfo == null || projectInfo.IsValid() == false)
                     {
-                        result = 4;
+                        result = ResultErrorParameter1Invalid;
                     }
                     else if (templateList == null || templateList.Count <= 0)
                     {
-                        result = 5;
+                        result = ResultErrorParameter2Invalid;
                     }
                     else if (unitList == null || unitList.Count <= 0)
                     {
-                        result = 6;
+                        result = ResultErrorParameter3Invalid;
                     }
                     else if (title == null)
                     {
-                        result = 7;
+                        result = ResultErrorParameter4Invalid;
                     }
                     else if (string.IsNullOrWhiteSpace(plcType))
                     {
-                        result = 8;
+                        result = ResultErrorParameter5Invalid;
                     }
                     else
                     {
@@ -700,7 +700,7 @@ namespace EZSocketDuo
                     }
                     else if (projectInfo == null || projectInfo.IsValid() == false)
                     {
-                        result = 4;
+                        result = ResultErrorParameter1Invalid;
                     }
                     else
                     {
@@ -761,11 +761,11 @@ namespace EZSocketDuo
                 {
                     if (projectInfo == null || projectInfo.IsValid() == false)
                     {
-                        result = 4;
+                        result = ResultErrorParameter1Invalid;
                     }
                     else if (string.IsNullOrWhiteSpace(plcType))
                     {
-                        result = 5;
+                        result = ResultErrorParameter2Invalid;
                     }
                     else
                     {
@@ -868,11 +868,11 @@ namespace EZSocketDuo
                     }
                     else if (workspaceInfoSrc == null || workspaceInfoSrc.IsValid() == false)
                     {
-                        result = 4;
+                        result = ResultErrorParameter1Invalid;
                     }
                     else if (workspaceInfoDest == null || workspaceInfoDest.IsValid() == false)
                     {
-                        result = 5;
+                        result = ResultErrorParameter2Invalid;
                     }
                     else if (string.Compare(workspaceInfoSrc.GetPath(), workspaceInfoDest.GetPath(), StringComparison.OrdinalIgnoreCase) == 0)
                     {
@@ -978,7 +978,7 @@ namespace EZSocketDuo
                     }
                     else if (projectInfo == null || projectInfo.IsValid() == false)
                     {
-                        result = 4;
+                        result = ResultErrorParameter1Invalid;
                     }
                     else
                     {
@@ -1047,7 +1047,7 @@ namespace EZSocketDuo
                     }
                     else if (workspaceInfo == null || workspaceInfo.IsValid() == false)
                     {
-                        result = 4;
+                        result = ResultErrorParameter1Invalid;
                     }
                     else
                     {
@@ -1091,11 +1091,11 @@ namespace EZSocketDuo
                     }
                     else if (projectInfo == null || projectInfo.IsValid() == false)
                     {
-                        result = 4;
+                        result = ResultErrorParameter1Invalid;
                     }
                     else if (string.IsNullOrWhiteSpace(newName))
                     {
-                        result = 5;
+                        result = ResultErrorParameter2Invalid;
                     }
                     else if (string.Compare(projectInfo.ProjectName, newName, StringComparison.OrdinalIgnoreCase) == 0)
                     {
@@ -1161,11 +1161,11 @@ namespace EZSocketDuo
             {
                 if (workspaceInfo == null || workspaceInfo.IsValid() == false)
                 {
-                    result = 4;
+                    result = ResultErrorParameter1Invalid;
                 }
                 else if (string.IsNullOrWhiteSpace(newName))
                 {
-                    result = 5;
+                    result = ResultErrorParameter2Invalid;
                 }
                 else if (string.Compare(workspaceInfo.WorkspaceName, newName, StringComparison.OrdinalIgnoreCase) == 0)
                 {
@@ -1216,7 +1216,7 @@ namespace EZSocketDuo
                     }
                     else if (workspaceInfo == null || workspaceInfo.IsValid() == false)
                     {
-                        result = 4;
+                        result = ResultErrorParameter1Invalid;
                     }
                     else
                     {
@@ -1392,7 +1392,7 @@ namespace EZSocketDuo
                     }
                     else if (string.IsNullOrWhiteSpace(projectPath))
                     {
-                        result = 4;
+                        result = ResultErrorParameter1Invalid;
                     }
                     else
                     {
@@ -1405,21 +1405,21 @@ namespace EZSocketDuo
                         }
                         catch
                         {
-                            result = 4;
+                            result = ResultErrorParameter1Invalid;
                         }
                         if (result == 0)
                         {
                             if (!project.IsValid(true))
                             {
-                                result = 4;
+                                result = ResultErrorParameter1Invalid;
                             }
                             else if (!Path.GetExtension(projectPath).Equals(".gxw", StringComparison.OrdinalIgnoreCase))
                             {
-                                result = 4;
+                                result = ResultErrorParameter1Invalid;
                             }
                             else if (string.IsNullOrWhiteSpace(xml))
                             {
-                                result = 5;
+                                result = ResultErrorParameter2Invalid;
                             }
                             else
                             {
@@ -1610,7 +1610,7 @@ namespace EZSocketDuo
                     }
                     else if (string.IsNullOrWhiteSpace(projectPath))
                     {
-                        result = 4;
+                        result = ResultErrorParameter1Invalid;
                     }
                     else
                     {
@@ -1623,17 +1623,17 @@ namespace EZSocketDuo
                         }
                         catch
                         {
-                            result = 4;
+                            result = ResultErrorParameter1Invalid;
                         }
                         if (result == 0)
                         {
                             if (!project.IsValid(true))
                             {
-                                result = 4;
+                                result = ResultErrorParameter1Invalid;
                             }
                             else if (!Path.GetExtension(projectPath).Equals(".gxw", StringComparison.OrdinalIgnoreCase))
                             {
-                                result = 4;
+                                result = ResultErrorParameter1Invalid;
                             }
                             else
                             {
