@@ -395,7 +395,7 @@ namespace EZSocketDuo
                     }
                     else if (callIfVersion < SupportVersion)
                     {
-                        result = -2;
+                        result = ResultErrorGxw2IsOld;
                     }
                     else if (projectInfo == null || projectInfo.IsValid() == false)
                     {
@@ -696,7 +696,7 @@ namespace EZSocketDuo
                     }
                     else if (callIfVersion < SupportVersion)
                     {
-                        result = -2;
+                        result = ResultErrorGxw2IsOld;
                     }
                     else if (projectInfo == null || projectInfo.IsValid() == false)
                     {
@@ -1388,7 +1388,7 @@ namespace EZSocketDuo
                     }
                     else if (callIfVersion < SupportVersion)
                     {
-                        result = -2;
+                        result = ResultErrorGxw2IsOld;
                     }
                     else if (string.IsNullOrWhiteSpace(projectPath))
                     {
@@ -1606,7 +1606,7 @@ namespace EZSocketDuo
                     }
                     else if (callIfVersion < SupportVersion)
                     {
-                        result = -2;
+                        result = ResultErrorGxw2IsOld;
                     }
                     else if (string.IsNullOrWhiteSpace(projectPath))
                     {
