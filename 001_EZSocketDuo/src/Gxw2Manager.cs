@@ -240,7 +240,7 @@ namespace EZSocketDuo
                                         else
                                         {
                                             result = msfController.CreateWorkspace(projectInfo);
-                                            if (result == 0 || result == 1041)
+                                            if (result == 0 || result == DuoReturnCodeBase.ResultErrorAlreadyExist)
                                             {
                                                 STOBJID wsId;
                                                 result = msfController.OpenWorkspace(projectInfo, out wsId);
@@ -421,7 +421,7 @@ namespace EZSocketDuo
                     {
                         int openCount;
                         result = projController.IsProjectOpen(projectInfo, out openCount);
-                        if ((result == 0) || (result == 1))
+                        if ((result == 0) || (result == ResultErrorProjectNotOpen))
                         {
                             if (0 < openCount)
                             {
@@ -438,8 +438,8 @@ namespace EZSocketDuo
                                         if (regenerate)
                                         {
                                             ret1 = DeleteProject(projectInfo);
-                                            if (ret1 != ResultSuccess && ret1 != 1013
-                                                && ret1 != 1018 && ret1 != 1028)
+                                            if (ret1 != ResultSuccess && ret1 != DuoReturnCodeBase.ResultErrorNotFoundWorkspaceHome
+                                                && ret1 != DuoReturnCodeBase.ResultErrorNotFoundWorkspace && ret1 != DuoReturnCodeBase.ResultErrorNotFoundProject)
                                                 return; // エラー
 
                                             if (ret1 == ResultSuccess)
@@ -451,7 +451,7 @@ namespace EZSocketDuo
                                         }
 
                                         ret1 = CreateNewProject(projectInfo, title, plcType);
-                                        if (ret1 != ResultSuccess && ret1 != 26)
+                                        if (ret1 != ResultSuccess && ret1 != DuoReturnCodeBase.ResultErrorProjectSaveAsAlreadyExists)
                                             return; // エラー
 
                                         ret1 = ResultSuccess;
@@ -706,7 +706,7 @@ namespace EZSocketDuo
                     {
                         int openCount;
                         result = projController.IsProjectOpen(projectInfo, out openCount);
-                        if ((result == 0) || (result == 1))
+                        if ((result == 0) || (result == ResultErrorProjectNotOpen))
                         {
                             byte[] contactInfo;
                             bool hasOpenened = false;
@@ -777,7 +777,7 @@ namespace EZSocketDuo
                             int foundIdx = plcTypeList.FindIndex(x => x.Name.Equals(plcType, StringComparison.OrdinalIgnoreCase));
                             if (foundIdx == -1)
                             {
-                                result = 28;
+                                result = DuoReturnCodeBase.ResultErrorPlcTypeInvalid;
                             }
                             else
                             {
@@ -798,9 +798,9 @@ namespace EZSocketDuo
                                             case ResultSuccess:
 
                                                 // 同じCPU型式の場合
-                                            case 31:
+                                            case DuoReturnCodeBase.ResultErrorPlcTypeChangeSamePlc:
 
-                                                if (result == 31)
+                                                if (result == DuoReturnCodeBase.ResultErrorPlcTypeChangeSamePlc)
                                                 {
                                                     if ((changePlcFlags & ChangePlcSameTypeIgnore) > 0)
                                                     {
@@ -1425,7 +1425,7 @@ namespace EZSocketDuo
                             {
                                 int openCount;
                                 result = projController.IsProjectOpen(project, out openCount);
-                                if ((result == 0) || (result == 1))
+                                if ((result == 0) || (result == ResultErrorProjectNotOpen))
                                 {
                                     if (0 < openCount)
                                     {
