@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Xml;
 using System.Xml.Serialization;
+using EZSocketDuoLogIF;
 
 namespace EZSocketDuo
 {
@@ -249,7 +250,7 @@ namespace EZSocketDuo
                                                     try
                                                     {
                                                         ST_MSF_SERVICEMGR_PROJECTINFO[] projInfo;
-                                                        result = msfController.GetProjectListByID(wsId, 40960, out projInfo);
+                                                        result = msfController.GetProjectListByID(wsId, Interface.DUO_SERVICE_GXW200CLASS, out projInfo);
                                                         if (result == 0)
                                                         {
                                                             List<ST_MSF_SERVICEMGR_PROJECTINFO> infoList = new List<ST_MSF_SERVICEMGR_PROJECTINFO>();
@@ -887,7 +888,7 @@ namespace EZSocketDuo
                             try
                             {
                                 ST_MSF_SERVICEMGR_PROJECTINFO[] projInfo;
-                                result = msfController.GetProjectListByID(wsId, 40960, out projInfo);
+                                result = msfController.GetProjectListByID(wsId, Interface.DUO_SERVICE_GXW200CLASS, out projInfo);
                                 if (result == 0)
                                 {
                                     List<ST_MSF_SERVICEMGR_PROJECT_STATUS> copyInfo = new List<ST_MSF_SERVICEMGR_PROJECT_STATUS>();
@@ -1227,7 +1228,7 @@ namespace EZSocketDuo
                             try
                             {
                                 ST_MSF_SERVICEMGR_PROJECTINFO[] prjList;
-                                result = msfController.GetProjectListByID(wsId, 40960, out prjList);
+                                result = msfController.GetProjectListByID(wsId, Interface.DUO_SERVICE_GXW200CLASS, out prjList);
                                 if (result == 0)
                                 {
                                     var ProjList = new List<ST_MSF_SERVICEMGR_PROJECTINFO>();
@@ -1236,7 +1237,7 @@ namespace EZSocketDuo
                                         ProjList.AddRange(prjList);
                                     }
 
-                                    result = msfController.GetProjectListByID(wsId, 40965, out prjList);
+                                    result = msfController.GetProjectListByID(wsId, Interface.DUO_SERVICE_GXWW_PROJECT_CLASS, out prjList);
                                     if (result == 0)
                                     {
                                         if (prjList != null)
@@ -1244,7 +1245,7 @@ namespace EZSocketDuo
                                             ProjList.AddRange(prjList);
                                         }
 
-                                        result = msfController.GetProjectListByID(wsId, 40961, out prjList);
+                                        result = msfController.GetProjectListByID(wsId, Interface.DUO_SERVICE_CPU_PROJECT_CLASS, out prjList);
                                     }
 
                                     if (result == 0)
