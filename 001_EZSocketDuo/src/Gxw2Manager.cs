@@ -1275,7 +1275,7 @@ namespace EZSocketDuo
                                                     // ワークスペースに存在しないプロジェクトをラベル管理ファイルから削除する
                                                     foreach (var preProj in msfPrjInfo)
                                                     {
-                                                        if (preProj.ProjectName != "$_CPRJ_$" && preProj.AppType == 10)
+                                                        if (preProj.ProjectName != "$_CPRJ_$" && preProj.AppType == (int)EZDuoMSFSystemLabelController.AppType.Assign)
                                                         {
                                                             int pos = ProjList.FindIndex(x => (x.ProjectName == preProj.ProjectName));
                                                             if (pos < 0)
