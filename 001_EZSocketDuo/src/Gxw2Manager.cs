@@ -178,7 +178,7 @@ namespace EZSocketDuo
         /// <returns>成功したら、0</returns>
         internal int CreateNewProject(Gxw2Project projectInfo, string title, string plcType)
         {
-            int result = 0;
+            int result = ResultSuccess;
             EZDuoApplication app = null;
             try
             {
@@ -208,7 +208,7 @@ namespace EZSocketDuo
                         GenericUtility gen = new GenericUtility();
                         List<PlcInfo> plcTypeList;
                         result = gen.GetPlcTypeList(out plcTypeList);
-                        if (result == 0)
+                        if (result == ResultSuccess)
                         {
                             int foundPlcIdx = plcTypeList.FindIndex(x => x.Name.Equals(plcType, StringComparison.OrdinalIgnoreCase));
                             if (foundPlcIdx < 0)
@@ -241,17 +241,17 @@ namespace EZSocketDuo
                                         else
                                         {
                                             result = msfController.CreateWorkspace(projectInfo);
-                                            if (result == 0 || result == DuoReturnCodeBase.ResultErrorAlreadyExist)
+                                            if (result == ResultSuccess || result == DuoReturnCodeBase.ResultErrorAlreadyExist)
                                             {
                                                 STOBJID wsId;
                                                 result = msfController.OpenWorkspace(projectInfo, out wsId);
-                                                if (result == 0)
+                                                if (result == ResultSuccess)
                                                 {
                                                     try
                                                     {
                                                         ST_MSF_SERVICEMGR_PROJECTINFO[] projInfo;
                                                         result = msfController.GetProjectListByID(wsId, Interface.DUO_SERVICE_GXW200CLASS, out projInfo);
-                                                        if (result == 0)
+                                                        if (result == ResultSuccess)
                                                         {
                                                             List<ST_MSF_SERVICEMGR_PROJECTINFO> infoList = new List<ST_MSF_SERVICEMGR_PROJECTINFO>();
                                                             if (projInfo != null)
@@ -278,7 +278,7 @@ namespace EZSocketDuo
                                                                 byte[] contactInfo;
                                                                 bool openNow = false;
                                                                 result = projController.OpenProject(path, EZDuoProjectController.GXW2CallMode.Hide, out contactInfo, out openNow);
-                                                                if (result == 0)
+                                                                if (result == ResultSuccess)
                                                                 {
                                                                     bool projectCreated = false;
                                                                     try
@@ -290,11 +290,11 @@ namespace EZSocketDuo
                                                                             title32 = title32.Remove(ProjectTitleMaxLength);
                                                                         }
                                                                         result = projController.SaveAsProject(contactInfo, projectInfo, title32);
-                                                                        if (result == 0)
+                                                                        if (result == ResultSuccess)
                                                                         {
                                                                             int mmsNum, createMMS;
                                                                             result = msfLabelController.OpenMMS(projectInfo, out mmsNum, out createMMS);
-                                                                            if (result == 0)
+                                                                            if (result == ResultSuccess)
                                                                             {
                                                                                 try
                                                                                 {
@@ -302,12 +302,12 @@ namespace EZSocketDuo
                                                                                     {
                                                                                         result = msfLabelController.AddProject(mmsNum, projectInfo.ProjectName);
                                                                                     }
-                                                                                    projectCreated = (result == 0);
+                                                                                    projectCreated = (result == ResultSuccess);
                                                                                 }
                                                                                 finally
                                                                                 {
                                                                                     int ret = msfLabelController.CloseMMS(mmsNum, 2304u);
-                                                                                    if (result == 0 && ret != 0)
+                                                                                    if (result == ResultSuccess && ret != ResultSuccess)
                                                                                     {
                                                                                         // プロジェクト作成成功時にプロジェクトラベルの保存に失敗したらエラーとする
                                                                                         result = ret;
@@ -319,7 +319,7 @@ namespace EZSocketDuo
                                                                     finally
                                                                     {
                                                                         int ret = projController.CloseProject(contactInfo, EZDuoProjectController.GXW2CloseOption.OnlyHidden);
-                                                                        if (result == 0 && ret != 0)
+                                                                        if (result == ResultSuccess && ret != ResultSuccess)
                                                                         {
                                                                             result = ret;
                                                                         }
@@ -336,7 +336,7 @@ namespace EZSocketDuo
                                                     finally
                                                     {
                                                         int ret = msfController.CloseWorkspace(wsId);
-                                                        if (result == 0 && ret != 0)
+                                                        if (result == ResultSuccess && ret != ResultSuccess)
                                                         {
                                                             result = ret;
                                                         }
@@ -381,7 +381,7 @@ namespace EZSocketDuo
             Logger.StartMethod();
             Logger.OutputArguments("In", projectInfo, templateList, unitList, title, plcType, regenerate);
 
-            int result = 0;
+            int result = ResultSuccess;
             EZDuoApplication app = null;
             try
             {
@@ -391,7 +391,7 @@ namespace EZSocketDuo
                 {
                     int callIfVersion = 0;
                     result = projController.GetGXW2CallInterfaceVersion(out callIfVersion);
-                    if (result != 0)
+                    if (result != ResultSuccess)
                     {
                     }
                     else if (callIfVersion < SupportVersion)
@@ -422,7 +422,7 @@ namespace EZSocketDuo
                     {
                         int openCount;
                         result = projController.IsProjectOpen(projectInfo, out openCount);
-                        if ((result == 0) || (result == ResultErrorProjectNotOpen))
+                        if ((result == ResultSuccess) || (result == ResultErrorProjectNotOpen))
                         {
                             if (0 < openCount)
                             {
@@ -527,7 +527,7 @@ namespace EZSocketDuo
 
                                     byte[] contactInfo;
                                     result = projController.ContactProject(projectInfo, out contactInfo, out createdProject, out openedExclusive);
-                                    if (result == 0)
+                                    if (result == ResultSuccess)
                                     {
                                         try
                                         {
@@ -683,7 +683,7 @@ namespace EZSocketDuo
             Logger.StartMethod();
             Logger.OutputArguments("In", projectInfo);
 
-            int result = 0;
+            int result = ResultSuccess;
             EZDuoApplication app = null;
             try
             {
@@ -692,7 +692,7 @@ namespace EZSocketDuo
                 {
                     int callIfVersion = 0;
                     result = projController.GetGXW2CallInterfaceVersion(out callIfVersion);
-                    if (result != 0)
+                    if (result != ResultSuccess)
                     {
                     }
                     else if (callIfVersion < SupportVersion)
@@ -707,7 +707,7 @@ namespace EZSocketDuo
                     {
                         int openCount;
                         result = projController.IsProjectOpen(projectInfo, out openCount);
-                        if ((result == 0) || (result == ResultErrorProjectNotOpen))
+                        if ((result == ResultSuccess) || (result == ResultErrorProjectNotOpen))
                         {
                             byte[] contactInfo;
                             bool hasOpenened = false;
@@ -718,7 +718,7 @@ namespace EZSocketDuo
                             else
                             {
                                 result = projController.AttachProject(projectInfo, out contactInfo, out hasOpenened);
-                                if (result == 0)
+                                if (result == ResultSuccess)
                                 {
                                     result = projController.ShowProject(contactInfo);
                                 }
@@ -753,7 +753,7 @@ namespace EZSocketDuo
         /// <returns>成功したら、0</returns>
         internal int ChangePlcType(Gxw2Project projectInfo, string plcType, long changePlcFlags = ChangePlcTypeDefaultCheck)
         {
-            int result = 0;
+            int result = ResultSuccess;
             EZDuoApplication app = null;
             try
             {
@@ -773,7 +773,7 @@ namespace EZSocketDuo
                         GenericUtility gen = new GenericUtility();
                         List<PlcInfo> plcTypeList;
                         result = gen.GetPlcTypeList(out plcTypeList);
-                        if (result == 0)
+                        if (result == ResultSuccess)
                         {
                             int foundIdx = plcTypeList.FindIndex(x => x.Name.Equals(plcType, StringComparison.OrdinalIgnoreCase));
                             if (foundIdx == -1)
@@ -788,7 +788,7 @@ namespace EZSocketDuo
 
                                 byte[] contactInfo;
                                 result = projController.ContactProject(projectInfo, out contactInfo, out openNow, out saveNow);
-                                if (result == 0)
+                                if (result == ResultSuccess)
                                 {
                                     try
                                     {
@@ -805,7 +805,7 @@ namespace EZSocketDuo
                                                 {
                                                     if ((changePlcFlags & ChangePlcSameTypeIgnore) > 0)
                                                     {
-                                                        result = 0;
+                                                        result = ResultSuccess;
                                                     }
                                                     break;
                                                 }
@@ -856,7 +856,7 @@ namespace EZSocketDuo
         /// <returns>成功したら0</returns>
         internal int CopyWorkspace(Gxw2Workspace workspaceInfoSrc, Gxw2Workspace workspaceInfoDest)
         {
-            int result = 0;
+            int result = ResultSuccess;
             EZDuoApplication app = null;
             try
             {
@@ -883,13 +883,13 @@ namespace EZSocketDuo
                     {
                         STOBJID wsId;
                         result = msfController.OpenWorkspace(workspaceInfoSrc, out wsId, true);
-                        if (result == 0)
+                        if (result == ResultSuccess)
                         {
                             try
                             {
                                 ST_MSF_SERVICEMGR_PROJECTINFO[] projInfo;
                                 result = msfController.GetProjectListByID(wsId, Interface.DUO_SERVICE_GXW200CLASS, out projInfo);
-                                if (result == 0)
+                                if (result == ResultSuccess)
                                 {
                                     List<ST_MSF_SERVICEMGR_PROJECT_STATUS> copyInfo = new List<ST_MSF_SERVICEMGR_PROJECT_STATUS>();
                                     if (projInfo != null && projInfo.Length > 0)
@@ -897,7 +897,7 @@ namespace EZSocketDuo
                                         GenericUtility gen = new GenericUtility();
                                         List<PlcInfo> plcList;
                                         result = gen.GetPlcTypeList(out plcList);
-                                        if (result == 0)
+                                        if (result == ResultSuccess)
                                         {
                                             for (int j = 0; j < projInfo.Length; j++)
                                             {
@@ -915,7 +915,7 @@ namespace EZSocketDuo
                                         }
                                     }
 
-                                    if (result == 0)
+                                    if (result == ResultSuccess)
                                     {
                                         result = msfController.SaveAsWorkspace(wsId, workspaceInfoDest, copyInfo);
                                     }
@@ -924,7 +924,7 @@ namespace EZSocketDuo
                             finally
                             {
                                 int ret = msfController.CloseWorkspace(wsId);
-                                if (result == 0 && ret != 0)
+                                if (result == ResultSuccess && ret != ResultSuccess)
                                 {
                                     result = ret;
                                 }
@@ -966,7 +966,7 @@ namespace EZSocketDuo
         /// <returns>成功したら、0</returns>
         internal int DeleteProject_Common(Gxw2Project projectInfo, uint msfFuncitonVer)
         {
-            int result = 0;
+            int result = ResultSuccess;
             EZDuoApplication app = null;
             try
             {
@@ -985,18 +985,18 @@ namespace EZSocketDuo
                     {
                         STOBJID wsId;
                         result = msfController.OpenWorkspace(projectInfo, out wsId, true);
-                        if (result == 0)
+                        if (result == ResultSuccess)
                         {
                             try
                             {
                                 STOBJID projId;
                                 result = msfController.GetProjectIDByName(wsId, projectInfo.ProjectName, out projId);
-                                if (result == 0)
+                                if (result == ResultSuccess)
                                 {
                                     result = msfController.DeleteProject(wsId, projId);
                                 }
 
-                                if (result == 0)
+                                if (result == ResultSuccess)
                                 {
                                     result = msfController.SaveWorkspace(wsId);
                                 }
@@ -1004,7 +1004,7 @@ namespace EZSocketDuo
                             finally
                             {
                                 int ret = msfController.CloseWorkspace(wsId);
-                                if (result == 0 && ret != 0)
+                                if (result == ResultSuccess && ret != ResultSuccess)
                                 {
                                     result = ret;
                                 }
@@ -1035,7 +1035,7 @@ namespace EZSocketDuo
         /// <returns>成功したら、0</returns>
         internal int DeleteWorkspace(Gxw2Workspace workspaceInfo)
         {
-            int result = 0;
+            int result = ResultSuccess;
             EZDuoApplication app = null;
             try
             {
@@ -1079,7 +1079,7 @@ namespace EZSocketDuo
         /// <returns>成功したら、0</returns>
         internal int RenameProject(Gxw2Project projectInfo, string newName)
         {
-            int result = 0;
+            int result = ResultSuccess;
             EZDuoApplication app = null;
             try
             {
@@ -1106,18 +1106,18 @@ namespace EZSocketDuo
                     {
                         STOBJID wsId;
                         result = msfController.OpenWorkspace(projectInfo, out wsId, true);
-                        if (result == 0)
+                        if (result == ResultSuccess)
                         {
                             try
                             {
                                 STOBJID projId;
                                 result = msfController.GetProjectIDByName(wsId, projectInfo.ProjectName, out projId);
-                                if (result == 0)
+                                if (result == ResultSuccess)
                                 {
                                     result = msfController.RenameProject(wsId, projId, newName);
                                 }
 
-                                if (result == 0)
+                                if (result == ResultSuccess)
                                 {
                                     result = msfController.SaveWorkspace(wsId);
                                 }
@@ -1125,7 +1125,7 @@ namespace EZSocketDuo
                             finally
                             {
                                 int ret = msfController.CloseWorkspace(wsId);
-                                if (result == 0 && ret != 0)
+                                if (result == ResultSuccess && ret != ResultSuccess)
                                 {
                                     result = ret;
                                 }
@@ -1157,7 +1157,7 @@ namespace EZSocketDuo
         /// <returns>成功したなら0</returns>
         internal int RenameWorkspace(Gxw2Workspace workspaceInfo, string newName)
         {
-            int result = 0;
+            int result = ResultSuccess;
             try
             {
                 if (workspaceInfo == null || workspaceInfo.IsValid() == false)
@@ -1179,7 +1179,7 @@ namespace EZSocketDuo
                     destInfo.WorkspaceName = newName;
 
                     result = CopyWorkspace(workspaceInfo, destInfo);
-                    if (result == 0)
+                    if (result == ResultSuccess)
                     {
                         result = DeleteWorkspace(workspaceInfo);
                     }
@@ -1203,7 +1203,7 @@ namespace EZSocketDuo
             Logger.StartMethod();
             Logger.OutputArguments("In", workspaceInfo);
 
-            int result = 0;
+            int result = ResultSuccess;
             EZDuoApplication app = null;
             try
             {
@@ -1223,13 +1223,13 @@ namespace EZSocketDuo
                     {
                         STOBJID wsId;
                         result = msfController.OpenWorkspace(workspaceInfo, out wsId, true);
-                        if (result == 0)
+                        if (result == ResultSuccess)
                         {
                             try
                             {
                                 ST_MSF_SERVICEMGR_PROJECTINFO[] prjList;
                                 result = msfController.GetProjectListByID(wsId, Interface.DUO_SERVICE_GXW200CLASS, out prjList);
-                                if (result == 0)
+                                if (result == ResultSuccess)
                                 {
                                     var ProjList = new List<ST_MSF_SERVICEMGR_PROJECTINFO>();
                                     if (prjList != null)
@@ -1238,7 +1238,7 @@ namespace EZSocketDuo
                                     }
 
                                     result = msfController.GetProjectListByID(wsId, Interface.DUO_SERVICE_GXWW_PROJECT_CLASS, out prjList);
-                                    if (result == 0)
+                                    if (result == ResultSuccess)
                                     {
                                         if (prjList != null)
                                         {
@@ -1248,7 +1248,7 @@ namespace EZSocketDuo
                                         result = msfController.GetProjectListByID(wsId, Interface.DUO_SERVICE_CPU_PROJECT_CLASS, out prjList);
                                     }
 
-                                    if (result == 0)
+                                    if (result == ResultSuccess)
                                     {
                                         if (prjList != null)
                                         {
@@ -1257,14 +1257,14 @@ namespace EZSocketDuo
 
                                         int mmsNum;
                                         result = msfLabelController.OpenMMS(workspaceInfo, out mmsNum);
-                                        if (result == 0)
+                                        if (result == ResultSuccess)
                                         {
                                             try
                                             {
                                                 // ラベル管理ファイルのプロジェクト名リスト取得
                                                 ST_MSF_SYSTEMLBL_PR_INFO[] msfPrjList;
                                                 result = msfLabelController.GetProjects(mmsNum, out msfPrjList);
-                                                if (result == 0)
+                                                if (result == ResultSuccess)
                                                 {
                                                     List<ST_MSF_SYSTEMLBL_PR_INFO> msfPrjInfo = new List<ST_MSF_SYSTEMLBL_PR_INFO>();
                                                     if (msfPrjList != null)
@@ -1281,7 +1281,7 @@ namespace EZSocketDuo
                                                             if (pos < 0)
                                                             {
                                                                 result = msfLabelController.DeleteProject(mmsNum, preProj.ProjectID);
-                                                                if (result != 0)
+                                                                if (result != ResultSuccess)
                                                                 {
                                                                     break;
                                                                 }
@@ -1290,7 +1290,7 @@ namespace EZSocketDuo
                                                     }
                                                 }
 
-                                                if (result == 0)
+                                                if (result == ResultSuccess)
                                                 {
                                                     // デバイス情報をクリアする
                                                     ST_MSF_SYSTEMLBL_SL_INFO[] labelList;
@@ -1303,7 +1303,7 @@ namespace EZSocketDuo
                                                         }
                                                     }
 
-                                                    if (result == 0)
+                                                    if (result == ResultSuccess)
                                                     {
                                                         // ラベル名リストを取得
                                                         var allLabels = new List<ST_MSF_SYSTEMLBL_SL_INFO>();
@@ -1325,7 +1325,7 @@ namespace EZSocketDuo
                                             finally
                                             {
                                                 int ret = msfLabelController.CloseMMS(mmsNum, 2304u);
-                                                if (result == 0 && ret != 0)
+                                                if (result == ResultSuccess && ret != ResultSuccess)
                                                 {
                                                     result = ret;
                                                 }
@@ -1337,7 +1337,7 @@ namespace EZSocketDuo
                             finally
                             {
                                 int ret = msfController.CloseWorkspace(wsId);
-                                if (result == 0 && ret != 0)
+                                if (result == ResultSuccess && ret != ResultSuccess)
                                 {
                                     result = ret;
                                 }
@@ -1374,8 +1374,8 @@ namespace EZSocketDuo
             Logger.StartMethod();
             Logger.OutputArguments("In", projectPath, xml);
 
-            int result = 0;
-            int ret = 0;
+            int result = ResultSuccess;
+            int ret = ResultSuccess;
             EZDuoApplication app = null;
             try
             {
@@ -1384,7 +1384,7 @@ namespace EZSocketDuo
                 {
                     int callIfVersion = 0;
                     result = projController.GetGXW2CallInterfaceVersion(out callIfVersion);
-                    if (result != 0)
+                    if (result != ResultSuccess)
                     {
                     }
                     else if (callIfVersion < SupportVersion)
@@ -1408,7 +1408,7 @@ namespace EZSocketDuo
                         {
                             result = ResultErrorParameter1Invalid;
                         }
-                        if (result == 0)
+                        if (result == ResultSuccess)
                         {
                             if (!project.IsValid(true))
                             {
@@ -1426,7 +1426,7 @@ namespace EZSocketDuo
                             {
                                 int openCount;
                                 result = projController.IsProjectOpen(project, out openCount);
-                                if ((result == 0) || (result == ResultErrorProjectNotOpen))
+                                if ((result == ResultSuccess) || (result == ResultErrorProjectNotOpen))
                                 {
                                     if (0 < openCount)
                                     {
@@ -1450,7 +1450,7 @@ namespace EZSocketDuo
                                             {
                                                 byte[] contactInfo;
                                                 result = projController.OpenProject(project, EZDuoProjectController.GXW2CallMode.Hide, out contactInfo, out createdProject);
-                                                if (result == 0)
+                                                if (result == ResultSuccess)
                                                 {
                                                     try
                                                     {
@@ -1459,7 +1459,7 @@ namespace EZSocketDuo
                                                     finally
                                                     {
                                                         ret = projController.CloseProject(contactInfo, EZDuoProjectController.GXW2CloseOption.OnlyHidden);
-                                                        if (result == 0 && ret != 0)
+                                                        if (result == ResultSuccess && ret != ResultSuccess)
                                                         {
                                                             result = ret;
                                                         }
@@ -1468,7 +1468,7 @@ namespace EZSocketDuo
                                             }
                                         }
 
-                                        if (result == 0)
+                                        if (result == ResultSuccess)
                                         {
                                             List<PlcProjectInfo> plcProjList = null;
                                             if (!TryLoadTemplateProjPathList(out plcProjList))
@@ -1513,7 +1513,7 @@ namespace EZSocketDuo
                                                                 }
                                                             }
 
-                                                            if (result == 0)
+                                                            if (result == ResultSuccess)
                                                             {
                                                                 File.Copy(path, projectPath);
                                                                 if (!File.Exists(projectPath))
@@ -1524,7 +1524,7 @@ namespace EZSocketDuo
                                                                 {
                                                                     byte[] contactInfo1;
                                                                     result = projController.OpenProject(project, EZDuoProjectController.GXW2CallMode.Hide, out contactInfo1, out createdProject);
-                                                                    if (result == 0)
+                                                                    if (result == ResultSuccess)
                                                                     {
                                                                         try
                                                                         {
@@ -1542,9 +1542,9 @@ namespace EZSocketDuo
                                                                         }
                                                                         finally
                                                                         {
-                                                                            EZDuoProjectController.GXW2CloseOption closeOption = (result == 0) ? EZDuoProjectController.GXW2CloseOption.HiddenOrSaveY : EZDuoProjectController.GXW2CloseOption.DoNotSaveAndHidden;
+                                                                            EZDuoProjectController.GXW2CloseOption closeOption = (result == ResultSuccess) ? EZDuoProjectController.GXW2CloseOption.HiddenOrSaveY : EZDuoProjectController.GXW2CloseOption.DoNotSaveAndHidden;
                                                                             ret = projController.CloseProject(contactInfo1, closeOption);
-                                                                            if (result == 0 && ret != 0)
+                                                                            if (result == ResultSuccess && ret != ResultSuccess)
                                                                             {
                                                                                 result = ret;
                                                                             }
@@ -1592,7 +1592,7 @@ namespace EZSocketDuo
             Logger.StartMethod();
             Logger.OutputArguments("In", projectPath);
 
-            int result = 0;
+            int result = ResultSuccess;
             xml = "";
             EZDuoApplication app = null;
             try
@@ -1602,7 +1602,7 @@ namespace EZSocketDuo
                 {
                     int callIfVersion = 0;
                     result = projController.GetGXW2CallInterfaceVersion(out callIfVersion);
-                    if (result != 0)
+                    if (result != ResultSuccess)
                     {
                     }
                     else if (callIfVersion < SupportVersion)
@@ -1626,7 +1626,7 @@ namespace EZSocketDuo
                         {
                             result = ResultErrorParameter1Invalid;
                         }
-                        if (result == 0)
+                        if (result == ResultSuccess)
                         {
                             if (!project.IsValid(true))
                             {
@@ -1642,7 +1642,7 @@ namespace EZSocketDuo
                                 bool openedExclusive = true;
                                 byte[] contactInfo;
                                 result = projController.ContactProject(project, out contactInfo, out createdProject, out openedExclusive);
-                                if (result == 0)
+                                if (result == ResultSuccess)
                                 {
                                     try
                                     {
