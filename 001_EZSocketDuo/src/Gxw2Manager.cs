@@ -276,8 +276,8 @@ namespace EZSocketDuo
                                                                 }
 
                                                                 byte[] contactInfo;
-                                                                bool openNow = false;
-                                                                result = projController.OpenProject(path, EZDuoProjectController.GXW2CallMode.Hide, out contactInfo, out openNow);
+                                                                bool isReadOnly = false;
+                                                                result = projController.OpenProject(path, EZDuoProjectController.GXW2CallMode.Hide, out contactInfo, out isReadOnly);
                                                                 if (result == ResultSuccess)
                                                                 {
                                                                     bool projectCreated = false;
@@ -522,11 +522,11 @@ namespace EZSocketDuo
                                 }
                                 else
                                 {
-                                    bool createdProject = false;
+                                    bool isReadOnly = false;
                                     bool openedExclusive = true;
 
                                     byte[] contactInfo;
-                                    result = projController.ContactProject(projectInfo, out contactInfo, out createdProject, out openedExclusive);
+                                    result = projController.ContactProject(projectInfo, out contactInfo, out isReadOnly, out openedExclusive);
                                     if (result == ResultSuccess)
                                     {
                                         try
@@ -710,14 +710,14 @@ namespace EZSocketDuo
                         if ((result == ResultSuccess) || (result == ResultErrorProjectNotOpen))
                         {
                             byte[] contactInfo;
-                            bool hasOpenened = false;
+                            bool isReadOnly = false;
                             if (openCount <= 0)
                             {
-                                result = projController.OpenProject(projectInfo, EZDuoProjectController.GXW2CallMode.SilentMax, out contactInfo, out hasOpenened);
+                                result = projController.OpenProject(projectInfo, EZDuoProjectController.GXW2CallMode.SilentMax, out contactInfo, out isReadOnly);
                             }
                             else
                             {
-                                result = projController.AttachProject(projectInfo, out contactInfo, out hasOpenened);
+                                result = projController.AttachProject(projectInfo, out contactInfo, out isReadOnly);
                                 if (result == ResultSuccess)
                                 {
                                     result = projController.ShowProject(contactInfo);
@@ -783,11 +783,11 @@ namespace EZSocketDuo
                             else
                             {
                                 string plcInternalType = plcTypeList[foundIdx].InternalName;
-                                bool openNow = false;
+                                bool isReadOnly = false;
                                 bool saveNow = true;
 
                                 byte[] contactInfo;
-                                result = projController.ContactProject(projectInfo, out contactInfo, out openNow, out saveNow);
+                                result = projController.ContactProject(projectInfo, out contactInfo, out isReadOnly, out saveNow);
                                 if (result == ResultSuccess)
                                 {
                                     try
@@ -1434,7 +1434,7 @@ namespace EZSocketDuo
                                     }
                                     else
                                     {
-                                        bool createdProject = false;
+                                        bool isReadOnly = false;
                                         bool existProject = false;
                                         bool tempCreatedProject = false;
                                         existProject = File.Exists(projectPath);
@@ -1449,7 +1449,7 @@ namespace EZSocketDuo
                                             if (tempCreatedProject)
                                             {
                                                 byte[] contactInfo;
-                                                result = projController.OpenProject(project, EZDuoProjectController.GXW2CallMode.Hide, out contactInfo, out createdProject);
+                                                result = projController.OpenProject(project, EZDuoProjectController.GXW2CallMode.Hide, out contactInfo, out isReadOnly);
                                                 if (result == ResultSuccess)
                                                 {
                                                     try
@@ -1523,7 +1523,7 @@ namespace EZSocketDuo
                                                                 else
                                                                 {
                                                                     byte[] contactInfo1;
-                                                                    result = projController.OpenProject(project, EZDuoProjectController.GXW2CallMode.Hide, out contactInfo1, out createdProject);
+                                                                    result = projController.OpenProject(project, EZDuoProjectController.GXW2CallMode.Hide, out contactInfo1, out isReadOnly);
                                                                     if (result == ResultSuccess)
                                                                     {
                                                                         try
@@ -1638,10 +1638,10 @@ namespace EZSocketDuo
                             }
                             else
                             {
-                                bool createdProject = false;
+                                bool isReadOnly = false;
                                 bool openedExclusive = true;
                                 byte[] contactInfo;
-                                result = projController.ContactProject(project, out contactInfo, out createdProject, out openedExclusive);
+                                result = projController.ContactProject(project, out contactInfo, out isReadOnly, out openedExclusive);
                                 if (result == ResultSuccess)
                                 {
                                     try
