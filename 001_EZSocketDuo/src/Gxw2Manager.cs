@@ -283,8 +283,7 @@ namespace EZSocketDuo
                                                                     bool projectCreated = false;
                                                                     try
                                                                     {
-                                                                        string title32 = title;
-                                                                        title32 = string.Format("{0}{1}", "[!!];", title32);
+                                                                        string title32 = string.Format("{0}{1}", "[!!];", title);
                                                                         if (title32.Length > ProjectTitleMaxLength)
                                                                         {
                                                                             title32 = title32.Remove(ProjectTitleMaxLength);
