@@ -283,12 +283,12 @@ namespace EZSocketDuo
                                                                     bool projectCreated = false;
                                                                     try
                                                                     {
-                                                                        string title32 = string.Format("{0}{1}", "[!!];", title);
-                                                                        if (title32.Length > ProjectTitleMaxLength)
+                                                                        string createTitle = string.Format("{0}{1}", "[!!];", title);
+                                                                        if (createTitle.Length > ProjectTitleMaxLength)
                                                                         {
-                                                                            title32 = title32.Remove(ProjectTitleMaxLength);
+                                                                            createTitle = createTitle.Remove(ProjectTitleMaxLength);
                                                                         }
-                                                                        result = projController.SaveAsProject(contactInfo, projectInfo, title32);
+                                                                        result = projController.SaveAsProject(contactInfo, projectInfo, createTitle);
                                                                         if (result == ResultSuccess)
                                                                         {
                                                                             int mmsNum, createMMS;
