@@ -1789,8 +1789,7 @@ namespace EZSocketDuo
                     break;
                 }
 
-                var TargetMembers = new List<XmlGxw2StructMember>();
-                TargetMembers = target.Labels.ToList();
+                var TargetMembers = target.Labels.ToList();
 
                 int idx = 0;
                 foreach (var member in ExistSDT.Labels)
