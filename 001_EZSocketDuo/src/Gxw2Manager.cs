@@ -1799,8 +1799,8 @@ namespace EZSocketDuo
                         result = ResultErrorSystemlabel;
                         break;
                     }
-                    var result2 = member.DataType.Equals(TargetMembers[idx].DataType);
-                    if (result2 == false)
+                    var checkType = member.DataType.Equals(TargetMembers[idx].DataType);
+                    if (checkType == false)
                     {
                         result = ResultErrorSystemlabel;
                         break;
