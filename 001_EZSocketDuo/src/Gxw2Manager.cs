@@ -468,8 +468,8 @@ namespace EZSocketDuo
                                         bool notSupportLangage = false;
                                         foreach (KeyValuePair<string, TemplateProject> entry in templateProjects)
                                         {
-                                            TemplateProject tplList = entry.Value;
-                                            notSupportLangage = tplList.IsNotSupportedLangage();
+                                            TemplateProject templateProject = entry.Value;
+                                            notSupportLangage = templateProject.IsNotSupportedLangage();
                                             if (notSupportLangage)
                                                 break;
                                         }
@@ -483,8 +483,8 @@ namespace EZSocketDuo
                                         {
                                             Parallel.ForEach(unit.EquipmentList, (equip) =>
                                             {
-                                                TemplateProject merges = templateProjects[equip.Name];
-                                                merges.ApplyEquipmentInfo(unit.Name, equip);
+                                                TemplateProject templateProject = templateProjects[equip.Name];
+                                                templateProject.ApplyEquipmentInfo(unit.Name, equip);
                                             });
                                         });
 
@@ -1751,14 +1751,14 @@ namespace EZSocketDuo
                 {
                     foreach (string equiName in template.EquipmentNameList)
                     {
-                        TemplateProject list = new TemplateProject();
-                        list.Name = template.Name;
-                        list.LoadXml(template.Xml);
+                        TemplateProject templateProject = new TemplateProject();
+                        templateProject.Name = template.Name;
+                        templateProject.LoadXml(template.Xml);
                         if (MinIndexOfConyArray <= template.MaxIndex)
                         {
-                            list.SetUndefinedArrayRange(MinIndexOfConyArray, template.MaxIndex);
+                            templateProject.SetUndefinedArrayRange(MinIndexOfConyArray, template.MaxIndex);
                         }
-                        templateProjects.Add(equiName, list);
+                        templateProjects.Add(equiName, templateProject);
                     }
                 }
             }
