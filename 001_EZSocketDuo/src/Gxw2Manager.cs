@@ -1529,7 +1529,7 @@ namespace EZSocketDuo
                                                                         {
                                                                             Guid g = Guid.NewGuid();
                                                                             string tempPath = Path.GetTempPath();
-                                                                            string strGuid = g.ToString("N").Substring(0, ResultErrorAccessDenied);
+                                                                            string strGuid = g.ToString("N").Substring(0, 16);
                                                                             string outputFileName = Path.Combine(tempPath, strGuid);
                                                                             using (StreamWriter sw = new StreamWriter(outputFileName))
                                                                             {
@@ -1647,7 +1647,7 @@ namespace EZSocketDuo
                                     {
                                         Guid g = Guid.NewGuid();
                                         string tempPath = Path.GetTempPath();
-                                        string strGuid = g.ToString("N").Substring(0, ResultErrorAccessDenied);
+                                        string strGuid = g.ToString("N").Substring(0, 16);
                                         string outputFileName = Path.Combine(tempPath, strGuid);
 
                                         result = projController.ExportXml(contactInfo, outputFileName);
