@@ -57,8 +57,8 @@ namespace EZSocketDuo
 
       int result = 0;
      
-      // Since version is unsigned, 0, 1 and 2 are accepted; 3 or more returns 32 and keeps the
-      // earlier version (2 by default).
+      // Since version is unsigned, 0, 1 and 2 are accepted; 3 or more returns
+      // ResultErrorVersionUnsupported (32) and keeps the earlier version (2 by default).
       if (version <= currentVersion)
         
       {
@@ -66,7 +66,7 @@ namespace EZSocketDuo
       }
       else
       {
-        result = 32;
+        result = DuoReturnCodeBase.ResultErrorVersionUnsupported;
       }
 
       Logger.EndMethod(result);
