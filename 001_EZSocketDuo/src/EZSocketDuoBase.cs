@@ -46,7 +46,7 @@ namespace EZSocketDuo
 				errorMessage = string.Empty;
 			}
 
-			Logger.EndMethod(0);
+			Logger.EndMethod(DuoReturnCodeBase.ResultSuccess);
 
 			return errorMessage;
 		}
@@ -55,7 +55,7 @@ namespace EZSocketDuo
     {
       Logger.StartMethod(version);
 
-      int result = 0;
+      int result = DuoReturnCodeBase.ResultSuccess;
      
       // Since version is unsigned, 0, 1 and 2 are accepted; 3 or more returns
       // ResultErrorVersionUnsupported (32) and keeps the earlier version (2 by default).
