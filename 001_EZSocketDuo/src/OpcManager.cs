@@ -380,7 +380,7 @@ namespace EZSocketDuo
             }
 
             // 暫定対応
-            if (result == 47) { result = 52; }
+            if (result == DuoReturnCodeBase.ResultErrorGxw2NotInstalled) { result = DuoReturnCodeBase.ResultErrorGxw3NotInstalled; }
 
             Logger.EndMethod(result);
             return result;
