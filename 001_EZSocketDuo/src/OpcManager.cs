@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Runtime.InteropServices;
+using EZSocketDuoLogIF;
 
 namespace EZSocketDuo
 {
@@ -375,7 +376,7 @@ namespace EZSocketDuo
                     gxw2Project.ProjectName = projectInfo.ProjectName;
                     gxw2Project.WorkspaceName = projectInfo.WorkspaceName;
 
-                    result = this.GetOpcTagAddresses_Common(gxw2Project, unitList, 5888u);
+                    result = this.GetOpcTagAddresses_Common(gxw2Project, unitList, Interface.DUO_SMART_PRJGRP_ID);
                 }
             }
 
