@@ -557,8 +557,7 @@ namespace EZSocketDuo
             Guid guid = Guid.NewGuid();
 
             string tmppath = Path.GetTempPath();
-            result = guid.ToString("N");
-            result = Path.Combine(tmppath, result);
+            result = Path.Combine(tmppath, guid.ToString("N"));
             return result;
         }
 
