@@ -146,7 +146,7 @@ namespace EZSocketDuo
                         parameterList = new List<ParameterLabel>();
 
                         List<InterfaceLabel> interfaceListTmp = null;
-                        List<ParameterLabel> parameterListTmp = new List<ParameterLabel>();
+                        List<ParameterLabel> parameterListTmp;
 
                         template.ExtractLabelsFromGlobalList(out interfaceListTmp, out parameterListTmp);
                         interfaceList.AddRange(interfaceListTmp);
