@@ -291,13 +291,13 @@ namespace EZSocketDuo
                                                                         result = projController.SaveAsProject(contactInfo, projectInfo, createTitle);
                                                                         if (result == ResultSuccess)
                                                                         {
-                                                                            int mmsNum, createMMS;
-                                                                            result = msfLabelController.OpenMMS(projectInfo, out mmsNum, out createMMS);
+                                                                            int mmsNum, labelProjectId;
+                                                                            result = msfLabelController.OpenMMS(projectInfo, out mmsNum, out labelProjectId);
                                                                             if (result == ResultSuccess)
                                                                             {
                                                                                 try
                                                                                 {
-                                                                                    if (createMMS == 0)
+                                                                                    if (labelProjectId == 0)
                                                                                     {
                                                                                         result = msfLabelController.AddProject(mmsNum, projectInfo.ProjectName);
                                                                                     }
