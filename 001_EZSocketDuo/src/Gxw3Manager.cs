@@ -113,24 +113,24 @@ namespace EZSocketDuo
         /// </summary> 
         private static readonly Dictionary<string, uint> pcSerieseDefTable =
           new Dictionary<string, uint>(StringComparer.OrdinalIgnoreCase)
-          {{"R04",10}, {"R08",10}, {"R16",10}, {"R32",10}, {"R120",10},
-           {"R04EN",10}, {"R08EN",10}, {"R16EN",10}, {"R32EN",10}, {"R120EN",10},
-           {"R08P",10}, {"R16P",10}, {"R32P",10}, {"R120P",10},
-           {"R08P(Redundant)",10}, {"R16P(Redundant)",10}, {"R32P(Redundant)",10}, {"R120P(Redundant)",10},
-           {"R08SF",10}, {"R16SF",10}, {"R32SF",10}, {"R120SF",10},
-           {"FX5U",11} };
+          {{"R04",PcSeriesRCPU}, {"R08",PcSeriesRCPU}, {"R16",PcSeriesRCPU}, {"R32",PcSeriesRCPU}, {"R120",PcSeriesRCPU},
+           {"R04EN",PcSeriesRCPU}, {"R08EN",PcSeriesRCPU}, {"R16EN",PcSeriesRCPU}, {"R32EN",PcSeriesRCPU}, {"R120EN",PcSeriesRCPU},
+           {"R08P",PcSeriesRCPU}, {"R16P",PcSeriesRCPU}, {"R32P",PcSeriesRCPU}, {"R120P",PcSeriesRCPU},
+           {"R08P(Redundant)",PcSeriesRCPU}, {"R16P(Redundant)",PcSeriesRCPU}, {"R32P(Redundant)",PcSeriesRCPU}, {"R120P(Redundant)",PcSeriesRCPU},
+           {"R08SF",PcSeriesRCPU}, {"R16SF",PcSeriesRCPU}, {"R32SF",PcSeriesRCPU}, {"R120SF",PcSeriesRCPU},
+           {"FX5U",PcSeriesFXVCPU} };
 
         /// <summary>
         /// 機種名毎のデバイスコード定義
         /// </summary>
         private static readonly Dictionary<string, uint> pcTypeDefTable =
           new Dictionary<string, uint>(StringComparer.OrdinalIgnoreCase)
-          {{"R04",4097}, {"R08",4098}, {"R16",4099}, {"R32",4100}, {"R120",4101},
-           {"R04EN",4104}, {"R08EN",4105}, {"R16EN",4106}, {"R32EN",4107}, {"R120EN",4108},
-           {"R08P",4354}, {"R16P",4355}, {"R32P",4356}, {"R120P",4357},
-           {"R08P(Redundant)",4354}, {"R16P(Redundant)",4355}, {"R32P(Redundant)",4356}, {"R120P(Redundant)",4357},
-           {"R08SF",4386}, {"R16SF",4387}, {"R32SF",4388}, {"R120SF",4389},
-           {"FX5U",528} };
+          {{"R04",PcTypeR04}, {"R08",PcTypeR08}, {"R16",PcTypeR16}, {"R32",PcTypeR32}, {"R120",PcTypeR120},
+           {"R04EN",PcTypeR04EN}, {"R08EN",PcTypeR08EN}, {"R16EN",PcTypeR16EN}, {"R32EN",PcTypeR32EN}, {"R120EN",PcTypeR120EN},
+           {"R08P",PcTypeR08P}, {"R16P",PcTypeR16P}, {"R32P",PcTypeR32P}, {"R120P",PcTypeR120P},
+           {"R08P(Redundant)",PcTypeR08P}, {"R16P(Redundant)",PcTypeR16P}, {"R32P(Redundant)",PcTypeR32P}, {"R120P(Redundant)",PcTypeR120P},
+           {"R08SF",PcTypeR08SF}, {"R16SF",PcTypeR16SF}, {"R32SF",PcTypeR32SF}, {"R120SF",PcTypeR120SF},
+           {"FX5U",PcTypeFX5U} };
 
         /// <summary>
         /// PCタイプ：R04
