@@ -1438,7 +1438,7 @@ namespace EZSocketDuo
                                     }
 
                                     // 「モジュール解析ブロック」以外は削除しない
-                                    if (mmsPrj.AppType != PcSeriesRCPU)
+                                    if (mmsPrj.AppType != (int)EZDuoMSFSystemLabelController.AppType.Assign)
                                     {
                                         continue;
                                     }
