@@ -1405,7 +1405,7 @@ namespace EZSocketDuo
                             // SD用解析ブロック経由のシステムラベルのクリーンアップ
                             //---------------------------------------------------------
                             int mmsHandle;
-                            ret = ctlLbl.OpenMMS((Gxw2Workspace)workspaceInfo, out mmsHandle);
+                            ret = ctlLbl.OpenMMS(workspaceInfo, out mmsHandle);
                             if (ret != Interface.DUO_ERR_NONE)
                             {
                                 goto label_exit;
@@ -1762,7 +1762,7 @@ namespace EZSocketDuo
                     //--------------------------------
                     byte[] pDuoProject;
 
-                    ret = ctlGxw3.OpenProject(projectInfo as IQwProject, EZDuoGXW3ApplicationController.GXW3CallMode.Hide, out pDuoProject, out back);
+                    ret = ctlGxw3.OpenProject(projectInfo, EZDuoGXW3ApplicationController.GXW3CallMode.Hide, out pDuoProject, out back);
                     if (ret != Interface.DUO_ERR_NONE)
                     {
                         goto label_exit;
