@@ -1024,8 +1024,7 @@ namespace EZSocketDuo
                         try
                         {
                             // プロジェクトタイトル生成
-                            var wrkTitle = title;
-                            string createTitle = string.Format("{0}{1}", "[!!];", wrkTitle);
+                            string createTitle = string.Format("{0}{1}", "[!!];", title);
                             // プロジェクトタイトルマックス
                             if (createTitle.Length > ProjectTitleMaxLength)
                             {
@@ -2146,8 +2145,7 @@ namespace EZSocketDuo
                     break;
                 }
 
-                List<XmlGxw3StructMember> prtargetLabels = new List<XmlGxw3StructMember>();
-                prtargetLabels = target.Labels.ToList();
+                List<XmlGxw3StructMember> prtargetLabels = target.Labels.ToList();
 
                 int index = 0;
 
