@@ -1057,8 +1057,8 @@ namespace EZSocketDuo
 
                             //システムラベル管理にプロジェクトを登録する
                             int mmsHandle;
-                            int ret2;
-                            ret = ctlLbl.OpenMMS(projectInfo, out mmsHandle, out ret2);
+                            int projectId;
+                            ret = ctlLbl.OpenMMS(projectInfo, out mmsHandle, out projectId);
                             if (ret != Interface.DUO_ERR_NONE)
                             {
                                 goto label_exit;
@@ -1066,7 +1066,7 @@ namespace EZSocketDuo
 
                             try
                             {
-                                if (ret2 == Interface.DUO_ERR_NONE)
+                                if (projectId == Interface.DUO_ERR_NONE)
                                 {
                                     ret = ctlLbl.AddProject(mmsHandle, projectInfo.ProjectName);
                                     if (ret != Interface.DUO_ERR_NONE)
