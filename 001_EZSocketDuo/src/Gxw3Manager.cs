@@ -1066,7 +1066,7 @@ namespace EZSocketDuo
 
                             try
                             {
-                                if (projectId == Interface.DUO_ERR_NONE)
+                                if (projectId == 0)
                                 {
                                     ret = ctlLbl.AddProject(mmsHandle, projectInfo.ProjectName);
                                     if (ret != Interface.DUO_ERR_NONE)
