@@ -458,16 +458,16 @@ namespace EZSocketDuo
                                         //  言語指定確認処理追加
                                         //  ラダー・シーケンス・FBD以外は実施しない（エラーで戻す）
                                         //  ※言語指定していないテンプレートは生成しない
-                                        bool blsResult = false;
+                                        bool notSupportLangage = false;
                                         TemplateProjectGxw3 getPjt;
                                         foreach (var item in templateProjects)
                                         {
                                             getPjt = item.Value;
-                                            blsResult = getPjt.IsNotSupportedLangage();
-                                            if (blsResult)
+                                            notSupportLangage = getPjt.IsNotSupportedLangage();
+                                            if (notSupportLangage)
                                             { break; }
                                         }
-                                        if (blsResult)
+                                        if (notSupportLangage)
                                         {
                                             ret2 = Interface.DUO_ERR_TEMPLATE_CHECK;
                                             return;
@@ -490,12 +490,12 @@ namespace EZSocketDuo
                                         TemplateProjectGxw3 targetProject = new TemplateProjectGxw3();
 
                                         //もしもDBのプロジェクトテンプレート定義ファイルに記載があれば置き換える
-                                        string getemptyXmlName = "";
-                                        ret2 = GetXmlEmptyProject(out getemptyXmlName); ;
+                                        string emptyXmlString = "";
+                                        ret2 = GetXmlEmptyProject(out emptyXmlString); ;
                                         if (ret2 != Interface.DUO_ERR_NONE)
                                         { return; }
 
-                                        targetProject.LoadXml(getemptyXmlName);
+                                        targetProject.LoadXml(emptyXmlString);
 
                                         // プロジェクト情報のマージ
                                         List<TemplateProjectGxw3> templateProjFilesList =
