@@ -1413,17 +1413,17 @@ namespace EZSocketDuo
                             try
                             {
                                 // システムラベル管理のプロジェクト数リストを取得する。
-                                ST_MSF_SYSTEMLBL_PR_INFO[] prjLabelList1;
-                                ret = ctlLbl.GetProjects(mmsHandle, out prjLabelList1);
+                                ST_MSF_SYSTEMLBL_PR_INFO[] pPrjLabelInfo;
+                                ret = ctlLbl.GetProjects(mmsHandle, out pPrjLabelInfo);
                                 if (ret != Interface.DUO_ERR_NONE)
                                 {
                                     goto label_exit;
                                 }
 
                                 var prjLabelList = new List<ST_MSF_SYSTEMLBL_PR_INFO>();
-                                if (prjLabelList1 != null)
+                                if (pPrjLabelInfo != null)
                                 {
-                                    prjLabelList.AddRange(prjLabelList1);
+                                    prjLabelList.AddRange(pPrjLabelInfo);
                                 }
 
                                 // サービスマネージャー側にない（システムラベル管理には登録されている）
@@ -1457,12 +1457,12 @@ namespace EZSocketDuo
                                 //---------------------------------------------------------
                                 // システムラベルの利用数を初期化
                                 //---------------------------------------------------------
-                                ST_MSF_SYSTEMLBL_SL_INFO[] SysLabelList;
-                                ret = ctlLbl.GetAllSystemLabels(mmsHandle, out SysLabelList);
+                                ST_MSF_SYSTEMLBL_SL_INFO[] pSysLabelInfo;
+                                ret = ctlLbl.GetAllSystemLabels(mmsHandle, out pSysLabelInfo);
 
-                                if (SysLabelList != null)
+                                if (pSysLabelInfo != null)
                                 {
-                                    foreach (ST_MSF_SYSTEMLBL_SL_INFO item in SysLabelList)
+                                    foreach (ST_MSF_SYSTEMLBL_SL_INFO item in pSysLabelInfo)
                                     {
                                         item.ClearDeviceList();
                                     }
@@ -1477,9 +1477,9 @@ namespace EZSocketDuo
                                 // システムラベル構造体の一覧を取得する。
                                 //---------------------------------------------------------
                                 List<ST_MSF_SYSTEMLBL_SL_INFO> sysLabelList = new List<ST_MSF_SYSTEMLBL_SL_INFO>();
-                                if (SysLabelList != null)
+                                if (pSysLabelInfo != null)
                                 {
-                                    sysLabelList.AddRange(SysLabelList);
+                                    sysLabelList.AddRange(pSysLabelInfo);
                                 }
 
                                 var filterList = sysLabelList.FindAll(x => x.ProjectID == 0 &&
