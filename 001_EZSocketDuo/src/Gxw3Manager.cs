@@ -970,22 +970,22 @@ namespace EZSocketDuo
                             prjInfoList.AddRange(pPrjInfo);
                         }
 
-                        int index1 = prjInfoList.FindIndex(x => x.ProjectName.Equals(projectInfo.ProjectName, StringComparison.OrdinalIgnoreCase));
+                        int prjIndex = prjInfoList.FindIndex(x => x.ProjectName.Equals(projectInfo.ProjectName, StringComparison.OrdinalIgnoreCase));
 
                         // プロジェクトが登録済みの場合はPLC型名をチェック
-                        if (0 <= index1)
+                        if (0 <= prjIndex)
                         {
                             uint mode = Interface.DUO_MMS_NONREDUNDANT;
-                            ret = ctlMgr.GetOperationMode(objId, prjInfoList[index1].ProjectID, out mode);
+                            ret = ctlMgr.GetOperationMode(objId, prjInfoList[prjIndex].ProjectID, out mode);
 
                             if (ret != Interface.DUO_ERR_NONE)
                             {
                                 goto label_exit;
                             }
-                            string getInternalName = prjInfoList[index1].CPUTypeName;
+                            string getInternalName = prjInfoList[prjIndex].CPUTypeName;
                             if (mode == Interface.DUO_MMS_REDUNDANT)
                             {
-                                getInternalName = prjInfoList[index1].CPUTypeName + RedundantMark;
+                                getInternalName = prjInfoList[prjIndex].CPUTypeName + RedundantMark;
                             }
 
                             // グリッドの表示と実際プロジェクトのPLC型名と相違があった場合
