@@ -499,8 +499,7 @@ namespace EZSocketDuo
             }
 
             string result = string.Empty;
-            string compName = label.Name;
-            compName = ConvertSentenceForSD(compName);
+            string compName = ConvertSentenceForSD(label.Name);
 
             if (!(label.DataType is XmlGxw2Label.ArrayLabelDataType)
                 || (label.DataType is XmlGxw2Label.ArrayLabelDataType
@@ -524,8 +523,7 @@ namespace EZSocketDuo
             }
 
             string result = string.Empty;
-            string compName = label.Name;
-            compName = ConvertSentenceForSD(compName);
+            string compName = ConvertSentenceForSD(label.Name);
 
             if (!(label.DataType is XmlGxw2Label.ArrayLabelDataType)
                 || (label.DataType is XmlGxw2Label.ArrayLabelDataType
