@@ -21,7 +21,7 @@ namespace EZSocketDuo {
 		/// </summary>
 		/// <param name="xmlInstance">XML解析結果</param>
 		public XmlGxw2UserLibrary(Gxw2XmlParser.addProjectDataData xmlInstance) : base(xmlInstance) {
-			foreach (var item in (Array)xmlInstance.Items)
+			foreach (var item in xmlInstance.Items)
 			{
 				if (item is Gxw2XmlParser.addProjectDataDataLibConfig)
 				{
@@ -94,9 +94,9 @@ namespace EZSocketDuo {
 				if(value != this.libDataComment.Comment) {
 					this.libDataComment.Comment = value;
 					// ドキュメントが存在しない場合は追加する
-					object document = ((object[])this.XmlInstance.Items).FirstOrDefault(x => x is System.Xml.XmlElement);
+					object document = this.XmlInstance.Items.FirstOrDefault(x => x is System.Xml.XmlElement);
 					if(document == null) {
-						List<object> items = ((object[])this.XmlInstance.Items).ToList();
+						List<object> items = this.XmlInstance.Items.ToList();
 						items.Add(this.libDataComment.XmlInstance);
 						this.XmlInstance.Items = items.ToArray();
 					}
