@@ -253,7 +253,7 @@ namespace EZSocketDuo {
 			}
 			else
 			{
-				var cList = new List<Gxw2XmlParser.addProjectDataData>((targetProjectXmlInstance.addData).ToList());
+				var cList = new List<Gxw2XmlParser.addProjectDataData>(targetProjectXmlInstance.addData);
 				cList.Add(addData.XmlInstance);
 				targetProjectXmlInstance.addData = cList.ToArray();
 			}
