@@ -656,8 +656,7 @@ namespace EZSocketDuo
         /// </summary>
         public void ExtractStructDelete()
         {
-            List<projectTypesDataType> deleteStructInfo = new List<projectTypesDataType>();
-            deleteStructInfo = gxw2Project.types.dataTypes.ToList();
+            List<projectTypesDataType> deleteStructInfo = gxw2Project.types.dataTypes.ToList();
             List<projectTypesDataType> structTypes = deleteStructInfo.FindAll(x => XmlGxw2Struct.IsStructData(x));
             int i = 0;
             foreach (XmlGxw2Struct structInfo in StructData)
