@@ -587,7 +587,7 @@ namespace EZSocketDuo
             if (dataType != null)
             {
                 if (IsConstantLabel)
-                    constantValue = ConvertXmlDataToConstantValue(variable.initialValue as Gxw2XmlParser.value);
+                    constantValue = ConvertXmlDataToConstantValue(variable.initialValue);
 
                 if (!dataType.IsDerived)
                     address = variable.address;
