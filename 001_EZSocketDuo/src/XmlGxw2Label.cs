@@ -247,9 +247,9 @@ namespace EZSocketDuo
                 DerivedLabelDataType obj = new DerivedLabelDataType();
                 obj.xmlData = null;
 
-                Gxw2XmlParser.dataTypeDerived x = xmlData.Item as Gxw2XmlParser.dataTypeDerived;
+                Gxw2XmlParser.dataTypeDerived derivedDataType = xmlData.Item as Gxw2XmlParser.dataTypeDerived;
 
-                obj.Name = x.name;
+                obj.Name = derivedDataType.name;
 
                 obj.StructData = null;
 
@@ -283,31 +283,31 @@ namespace EZSocketDuo
                 ArrayLabelDataType obj = new ArrayLabelDataType();
                 obj.xmlData = null;
 
-                Gxw2XmlParser.dataTypeArray x = xmlData.Item as Gxw2XmlParser.dataTypeArray;
-                obj.BaseLabelDataType = ConvertXmlDataToLabelDataType(x.baseType);
+                Gxw2XmlParser.dataTypeArray arrayDataType = xmlData.Item as Gxw2XmlParser.dataTypeArray;
+                obj.BaseLabelDataType = ConvertXmlDataToLabelDataType(arrayDataType.baseType);
                 if (obj.BaseLabelDataType == null)
                     return null;
 
-                if (x.dimension != null)
+                if (arrayDataType.dimension != null)
                 {
-                    ArrayRange[] mArray = new ArrayRange[x.dimension.Length];
+                    ArrayRange[] ranges = new ArrayRange[arrayDataType.dimension.Length];
 
                     // Each bound falls back to 0 on unparsable text: lower "0" and upper "9" give
                     // {0, 9}, while upper "N" gives {0, 0}.
-                    for (Int32 i = 0; i < x.dimension.Length; i++)
+                    for (Int32 i = 0; i < arrayDataType.dimension.Length; i++)
                     {
-                        mArray[i].Lower = 0;
+                        ranges[i].Lower = 0;
                         Int32 l;
-                        if (Int32.TryParse(x.dimension[i].lower, out l))
-                            mArray[i].Lower = l;
+                        if (Int32.TryParse(arrayDataType.dimension[i].lower, out l))
+                            ranges[i].Lower = l;
 
-                        mArray[i].Upper = 0;
+                        ranges[i].Upper = 0;
                         Int32 u;
-                        if (Int32.TryParse(x.dimension[i].upper, out u))
-                            mArray[i].Upper = u;
+                        if (Int32.TryParse(arrayDataType.dimension[i].upper, out u))
+                            ranges[i].Upper = u;
                     }
 
-                    obj.Ranges = mArray;
+                    obj.Ranges = ranges;
                 }
 
                 obj.xmlData = xmlData;
