@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Xml;
 namespace EZSocketDuo
 {
     /// <summary>
@@ -463,7 +462,7 @@ namespace EZSocketDuo
             {
                 if (null == targetVarList.documentation)
                 {
-                    targetVarList.documentation = (XmlElement)XmlGxw2Utility.XmlComment.CreateInstance();
+                    targetVarList.documentation = XmlGxw2Utility.XmlComment.CreateInstance();
                 }
 
                 targetVarList.documentation.InnerText = this.comment;
