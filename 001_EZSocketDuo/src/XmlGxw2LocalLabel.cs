@@ -59,21 +59,21 @@ namespace EZSocketDuo
         /// </summary>
         private static LabelClassType GetClassType(Boolean isConstant, Boolean isRetain)
         {
-            LabelClassType status = LabelClassType.None;
+            LabelClassType classType = LabelClassType.None;
             if (isConstant == true)
             {
-                status = LabelClassType.VarConstant;
+                classType = LabelClassType.VarConstant;
             }
             else if (isRetain == true)
             {
-                status = LabelClassType.VarRetain;
+                classType = LabelClassType.VarRetain;
             }
             else
             {
-                status = LabelClassType.Var;
+                classType = LabelClassType.Var;
             }
 
-            return status;
+            return classType;
         }
     }
 }
