@@ -141,16 +141,16 @@ namespace EZSocketDuo
             LocalLabelList.Marge(xmlInstance, margePou.LocalLabelList);
 
             // ボディー
-            List<Body> currentBodyList = new List<Body>();
+            List<Body> mergeTarget = new List<Body>();
             foreach (var pouBody in margePou.Bodys)
             {
                 if (Bodys.FirstOrDefault(x => x.XmlText.Equals(pouBody.XmlText, System.StringComparison.OrdinalIgnoreCase)) == null)
                 {
-                    currentBodyList.Add(pouBody);
+                    mergeTarget.Add(pouBody);
                 }
             }
             var bodys = new List<Body>(Bodys);
-            bodys.AddRange(currentBodyList);
+            bodys.AddRange(mergeTarget);
             Bodys = bodys;
             xmlInstance.body = ConvertBodysToXmlData(Bodys);
         }
