@@ -150,7 +150,7 @@ namespace EZSocketDuo
           // The sort key is the parsed line number, and missing, blank or non-numeric values count
           // as 0. OrderBy is stable, so "3", "", "1" sort as "", "1", "3", with ties in document
           // order.
-          Func<StructMemData, int> lineNumberFormatter
+          Func<StructMemData, int> getLineNumber
               = (x) =>
           {
             if (x.addData != null &&
@@ -168,7 +168,7 @@ namespace EZSocketDuo
             return 0;
           };
 
-          foreach (StructMemData memberData in structItem.variable.OrderBy(lineNumberFormatter))
+          foreach (StructMemData memberData in structItem.variable.OrderBy(getLineNumber))
           {
             XmlGxw2StructMember member;
             // Members whose CreateInstance returns null are dropped.
