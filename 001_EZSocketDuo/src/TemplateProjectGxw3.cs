@@ -1294,7 +1294,7 @@ namespace EZSocketDuo
     /// <param name="dataType"></param>
     private void UpdateEditStatus(BaseLabel label, bool isConstant)
     {
-      label.EditStatus = 0;
+      label.EditStatus = (int)EditStatus.None;
       if (!isConstant)  // 定数ラベル以外の場合
       {
         BaseLabelType dataType = label.DataType;
@@ -1308,12 +1308,12 @@ namespace EZSocketDuo
         }
 
         // 編集可能状態
-        label.EditStatus |= 1;
+        label.EditStatus |= (int)EditStatus.InterfaceType;
 
         // プリミティブ型の場合
         if (!isArray && dataType is PrimitiveType)
         {
-          label.EditStatus |= 2;
+          label.EditStatus |= (int)EditStatus.InterfaceSubType;
         }
 
         // 構造体の場合
@@ -1321,11 +1321,11 @@ namespace EZSocketDuo
         {
           foreach (BaseLabel member in (dataType as StructureType).LabelList)
           {
-            member.EditStatus = 0;
+            member.EditStatus = (int)EditStatus.None;
             // メンバがプリミティブ型の場合
             if (!isArray && member.DataType is PrimitiveType)
             {
-              member.EditStatus |= 2;
+              member.EditStatus |= (int)EditStatus.InterfaceSubType;
             }
           }
         }
