@@ -162,9 +162,9 @@ namespace EZSocketDuo
     // 入出力属性判定テーブル
     private static readonly Dictionary<string, int> interfaceTypeDefTable = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase)
     {
-      { "M", 1 },
-      { "IO", 2 },
-      { "param", 4 },
+      { "M", BaseLabel.MonitoringInterface },
+      { "IO", BaseLabel.IOAccessInterface },
+      { "param", BaseLabel.EquipmentParameter },
     };
 
     /// <summary>
@@ -412,7 +412,7 @@ namespace EZSocketDuo
                   }
                   else
                   {
-                    newLabel.InterfaceType &= ~4;  // ローカルのRemarksでP-Cビットがたったら削除して対応する。
+                    newLabel.InterfaceType &= ~BaseLabel.EquipmentParameter;  // ローカルのRemarksでP-Cビットがたったら削除して対応する。
                   }
                   if (null != attribute.Name && "" != attribute.Name)
                   {
@@ -1052,23 +1052,23 @@ namespace EZSocketDuo
               attribute.SubTypeList.Add(0);
             }
 
-            attribute.SubTypeList[i] = (attribute.SubTypeList[i] | (attribute.InterfaceType & 1));
+            attribute.SubTypeList[i] = (attribute.SubTypeList[i] | (attribute.InterfaceType & BaseLabel.MonitoringInterface));
             if (null == (label.DataType as XmlGxw3Label.ArrayLabelDataType))
             {
-              attribute.SubTypeList[i] = (attribute.SubTypeList[i] | (attribute.InterfaceType & 2));
+              attribute.SubTypeList[i] = (attribute.SubTypeList[i] | (attribute.InterfaceType & BaseLabel.IOAccessInterface));
             }
             else
             {
-              attribute.SubTypeList[i] = (attribute.SubTypeList[i] & ~2);
+              attribute.SubTypeList[i] = (attribute.SubTypeList[i] & ~BaseLabel.IOAccessInterface);
             }
             //構造体要素が配列だったら、要素書き込みは必ずfalse
             if (structData.StructData.Labels.ElementAt(i).DataType is XmlGxw3Label.ArrayLabelDataType)
             {
-              attribute.SubTypeList[i] = (attribute.SubTypeList[i] & ~2);
+              attribute.SubTypeList[i] = (attribute.SubTypeList[i] & ~BaseLabel.IOAccessInterface);
             }
           }
           // 配列情報から R/W 属性をぶら下げているので、メイン属性の R/W ビットは消す。
-          attribute.InterfaceType = (attribute.InterfaceType & 1);
+          attribute.InterfaceType = (attribute.InterfaceType & BaseLabel.MonitoringInterface);
         }
 
         isSucceed = true;
@@ -1420,13 +1420,13 @@ namespace EZSocketDuo
 
       if (dataType is ArrayType)
       {
-        outAttribute.InterfaceType = outAttribute.InterfaceType & 1;
+        outAttribute.InterfaceType = outAttribute.InterfaceType & BaseLabel.MonitoringInterface;
       }
 
       // 構造体の場合
       if (dataType is StructureType)
       {
-        outAttribute.InterfaceType = outAttribute.InterfaceType & 1;
+        outAttribute.InterfaceType = outAttribute.InterfaceType & BaseLabel.MonitoringInterface;
         StructureType structureType = (dataType as StructureType);
         string typeName = xmlLabel.DataType.Name;
         XmlGxw3Struct structDef = structData.FirstOrDefault(x => x.DataName == typeName);
@@ -1438,7 +1438,7 @@ namespace EZSocketDuo
           int index = structureType.LabelList.FindIndex(x => x.Name == member.Name);
           if (0 <= index)
           {
-            outAttribute.SubTypeList.Add(structureType.LabelList[index].InterfaceType & 2);
+            outAttribute.SubTypeList.Add(structureType.LabelList[index].InterfaceType & BaseLabel.IOAccessInterface);
           }
           else
           {
@@ -2065,7 +2065,7 @@ namespace EZSocketDuo
           duoLabel.InterfaceType = labelAttribute.InterfaceType;
           if (duoLabel.DataType is ArrayType)
           {
-            duoLabel.InterfaceType = duoLabel.InterfaceType & ~2;
+            duoLabel.InterfaceType = duoLabel.InterfaceType & ~BaseLabel.IOAccessInterface;
           }
 
           if (label.IsConstantLabel)
@@ -2074,7 +2074,7 @@ namespace EZSocketDuo
           }
           else
           {
-            duoLabel.InterfaceType &= ~4;
+            duoLabel.InterfaceType &= ~BaseLabel.EquipmentParameter;
           }
 
           // 構造体対応
