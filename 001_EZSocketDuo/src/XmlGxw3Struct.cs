@@ -307,7 +307,7 @@ namespace EZSocketDuo
             // 適用対象要素がnullである場合、要素のインスタンスを生成する
             if (null == xmlInstance.documentation)
             {
-                xmlInstance.documentation = (System.Xml.XmlElement)XmlGxw3Utility.XmlComment.CreateInstance();
+                xmlInstance.documentation = XmlGxw3Utility.XmlComment.CreateInstance();
             }
 
             xmlInstance.documentation.InnerText = comment;
