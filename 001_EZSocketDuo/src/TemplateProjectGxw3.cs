@@ -973,18 +973,18 @@ namespace EZSocketDuo
 
 
       // ワードの置換
-      string ret = ConvertSentenceForSD(label.Name);
+      string compName = ConvertSentenceForSD(label.Name);
       // ラベル＋インデックスの構築
       if (!(label.DataType is XmlGxw3Label.ArrayLabelDataType) // 配列以外
          || (label.DataType is XmlGxw3Label.ArrayLabelDataType // 配列かつ
           && ((label.DataType as XmlGxw3Label.ArrayLabelDataType).Ranges[0].Upper != 0 // 大きさが０でないか、
           || (label.DataType as XmlGxw3Label.ArrayLabelDataType).Ranges[0].Lower != 0))) // 要素が配列でない時
       {
-        outString = ret;
+        outString = compName;
       }
       else
       {
-        outString = string.Format("{0}[{1}]", ret, SystemDesignerIndexKeyWord);
+        outString = string.Format("{0}[{1}]", compName, SystemDesignerIndexKeyWord);
       }
 
       return outString;
