@@ -1111,49 +1111,49 @@ namespace EZSocketDuo
         }
       }
 
-      LabelAttribute tactAttribute = new LabelAttribute();
+      LabelAttribute labelAttribute = new LabelAttribute();
 
       // 入出力判定
       if (attributeTable.ContainsKey(TemplateProjectGxw3.TypeAttributeKey))
       {
-        tactAttribute.InterfaceType = ConvertRemarksToMainInterfaceType(attributeTable[TemplateProjectGxw3.TypeAttributeKey]);
+        labelAttribute.InterfaceType = ConvertRemarksToMainInterfaceType(attributeTable[TemplateProjectGxw3.TypeAttributeKey]);
       }
       else
       {
-        tactAttribute.InterfaceType = 0;
+        labelAttribute.InterfaceType = 0;
       }
 
       // 配列サブ属性判定用
       if (attributeTable.ContainsKey(TemplateProjectGxw3.SubTypeAttributeKey))
       {
-        tactAttribute.SubTypeList = new List<int>(ConvertRemarksToSubInterfaceType(attributeTable[TemplateProjectGxw3.SubTypeAttributeKey]));
+        labelAttribute.SubTypeList = new List<int>(ConvertRemarksToSubInterfaceType(attributeTable[TemplateProjectGxw3.SubTypeAttributeKey]));
       }
       else
       {
-        tactAttribute.SubTypeList = new List<int>();
+        labelAttribute.SubTypeList = new List<int>();
       }
 
       // R/W属性
       if (attributeTable.ContainsKey(TemplateProjectGxw3.RWAttributeKey))
       {
-        tactAttribute.Attribute = new List<TagAccessRights>(ConvertRemarksToRWAttribute(attributeTable[TemplateProjectGxw3.RWAttributeKey]));
+        labelAttribute.Attribute = new List<TagAccessRights>(ConvertRemarksToRWAttribute(attributeTable[TemplateProjectGxw3.RWAttributeKey]));
       }
       else
       {
-        tactAttribute.Attribute = new List<TagAccessRights>();
+        labelAttribute.Attribute = new List<TagAccessRights>();
       }
 
       // SD用論理名
       if (attributeTable.ContainsKey(TemplateProjectGxw3.NameAttributeKey))
       {
-        tactAttribute.Name = attributeTable[TemplateProjectGxw3.NameAttributeKey];
+        labelAttribute.Name = attributeTable[TemplateProjectGxw3.NameAttributeKey];
       }
       else
       {
-        tactAttribute.Name = null;
+        labelAttribute.Name = null;
       }
 
-      attribute = tactAttribute; return true;
+      attribute = labelAttribute; return true;
     }
 
     /// <summary>
