@@ -332,7 +332,7 @@ namespace EZSocketDuo
 
         private List<XmlGxw3Struct> ExtractStruct(project xmlInstance)
         {
-            var struct1 = new List<XmlGxw3Struct>();
+            var structData = new List<XmlGxw3Struct>();
             if ((xmlInstance.types != null) &&
                 (xmlInstance.types.dataTypes != null))
             {
@@ -346,12 +346,12 @@ namespace EZSocketDuo
 
                         XmlGxw3Struct addStruct = new XmlGxw3Struct(name, title, comment);
                         addStruct.SetVariableList(dataType);
-                        struct1.Add(addStruct);
+                        structData.Add(addStruct);
                         
                     }
                 }
             }
-            return struct1;
+            return structData;
         }
 
         private void ApplyStructToDataType(
