@@ -103,12 +103,12 @@ namespace EZSocketDuo
 
             if (variableList.variable != null)
             {
-                bool addRetain = variableList.constant;
-                bool addConstant = variableList.retain;
+                bool isConstantLabel = variableList.constant;
+                bool isRetainLabel = variableList.retain;
 
                 foreach (varListPlainVariable variable in variableList.variable)
                 {
-                    XmlGxw3GlobalLabel addLabel = XmlGxw3GlobalLabel.CreateInstance(addRetain, addConstant, variable);
+                    XmlGxw3GlobalLabel addLabel = XmlGxw3GlobalLabel.CreateInstance(isConstantLabel, isRetainLabel, variable);
 
                     if (addLabel != null)
                     {
