@@ -216,11 +216,11 @@ namespace EZSocketDuo
                         }
                         else
                         {
-                            foreach (variableInfoData con in variable.addData)
+                            foreach (variableInfoData data in variable.addData)
                             {
-                                if (con.Item is variableLineNumber)
+                                if (data.Item is variableLineNumber)
                                 {
-                                    ((variableLineNumber)con.Item).number = 0;
+                                    ((variableLineNumber)data.Item).number = 0;
                                     updated = true;
                                     break;
                                 }
@@ -234,17 +234,17 @@ namespace EZSocketDuo
                             variableInfo.name = variableInfoDataName.exclude;
                             variableInfo.Item = new variableLineNumber();
                             ((variableLineNumber)variableInfo.Item).number = 0;
-                            List<variableInfoData> conArr = variable.addData.ToList();
-                            conArr.Add(variableInfo);
-                            variable.addData = conArr.ToArray();
+                            List<variableInfoData> dataList = variable.addData.ToList();
+                            dataList.Add(variableInfo);
+                            variable.addData = dataList.ToArray();
                         }
                     }
                 }
             }
 
-            foreach (XmlGxw3GlobalLabel addVariable in this.Labels)
+            foreach (XmlGxw3GlobalLabel label in this.Labels)
             {
-                addVariable.UpdateXmlText();
+                label.UpdateXmlText();
             }
         }
 
@@ -276,11 +276,11 @@ namespace EZSocketDuo
                         }
                         else
                         {
-                            foreach (variableInfoData con in variable.addData)
+                            foreach (variableInfoData data in variable.addData)
                             {
-                                if (con.Item is variableLineNumber)
+                                if (data.Item is variableLineNumber)
                                 {
-                                    ((variableLineNumber)con.Item).number = lineNumber;
+                                    ((variableLineNumber)data.Item).number = lineNumber;
                                     updated = true;
                                     break;
                                 }
@@ -294,9 +294,9 @@ namespace EZSocketDuo
                             variableInfo.name = variableInfoDataName.exclude;
                             variableInfo.Item = new variableLineNumber();
                             ((variableLineNumber)variableInfo.Item).number = lineNumber;
-                            List<variableInfoData> conArr = variable.addData.ToList();
-                            conArr.Add(variableInfo);
-                            variable.addData = conArr.ToArray();
+                            List<variableInfoData> dataList = variable.addData.ToList();
+                            dataList.Add(variableInfo);
+                            variable.addData = dataList.ToArray();
                         }
 
                         lineNumber++;
@@ -304,9 +304,9 @@ namespace EZSocketDuo
                 }
             }
 
-            foreach (XmlGxw3GlobalLabel addVariable in this.Labels)
+            foreach (XmlGxw3GlobalLabel label in this.Labels)
             {
-                addVariable.UpdateXmlText();
+                label.UpdateXmlText();
             }
         }
 
