@@ -406,7 +406,7 @@ namespace EZSocketDuo
                 if (list.variable != null)
                 {
                     List<varListPlainVariable> newVariables = new List<varListPlainVariable>(list.variable);
-                    if (newVariables.RemoveAll(x => (object)x == (object)delVariable) > 0)
+                    if (newVariables.RemoveAll(x => x == delVariable) > 0)
                     {
                         list.variable = newVariables.ToArray();
                     }

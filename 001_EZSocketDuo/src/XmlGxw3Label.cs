@@ -512,7 +512,7 @@ namespace EZSocketDuo
             {
                 if (data.Item is structDeviceAssignment)
                 {
-                    if ((structDeviceAssignment)data.Item != null)
+                    if (data.Item != null)
                     {
                         foreach (object item in ((structDeviceAssignment)data.Item).Items)
                         {

@@ -79,10 +79,10 @@ namespace EZSocketDuo {
 		/// <param name="variableList">XML解析結果 変数リスト</param>
 		public void AddVariableList(Gxw3XmlParser.varList variableList) {
 			List<XmlGxw3LocalLabel> targetList = new List<XmlGxw3LocalLabel>(this.labels);
-			if(((Gxw3XmlParser.varListPlain)variableList).variable != null) {
+			if(variableList.variable != null) {
 				bool isConstantLabel = variableList.constant;
 				bool isRetainLabel = variableList.retain;
-				foreach(Gxw3XmlParser.varListPlainVariable variable in ((Gxw3XmlParser.varListPlain)variableList).variable) {
+				foreach(Gxw3XmlParser.varListPlainVariable variable in variableList.variable) {
 					XmlGxw3LocalLabel label = XmlGxw3LocalLabel.CreateInstance(isConstantLabel, isRetainLabel, variable);
 					if(label != null) {
 						targetList.Add(label);
@@ -93,7 +93,7 @@ namespace EZSocketDuo {
 
 			// 空行を含む場合は常に varList を新規生成する
 			// その他、1つ前の varList (空行)と C, R の属性が同じであれば 1つ前に追加、異なれば新規。
-			if(((Gxw3XmlParser.varListPlain)variableList).variable != null
+			if(variableList.variable != null
 			   && (this.varListArray.Count > 0)
 			   && (this.varListArray[this.varListArray.Count - 1].constant == variableList.constant)
 			   && (this.varListArray[this.varListArray.Count - 1].retain == variableList.retain)) {
@@ -101,12 +101,12 @@ namespace EZSocketDuo {
 				// C, R の属性が同じ場合
 				List<Gxw3XmlParser.varListPlainVariable> addList = new List<Gxw3XmlParser.varListPlainVariable>();
 
-				if(((Gxw3XmlParser.varListPlain)this.varListArray[this.varListArray.Count - 1]).variable != null) {
-					addList.AddRange(((Gxw3XmlParser.varListPlain)this.varListArray[this.varListArray.Count - 1]).variable);
+				if(this.varListArray[this.varListArray.Count - 1].variable != null) {
+					addList.AddRange(this.varListArray[this.varListArray.Count - 1].variable);
 				}
 
-				addList.AddRange(((Gxw3XmlParser.varListPlain)variableList).variable);
-				((Gxw3XmlParser.varListPlain)this.varListArray[this.varListArray.Count - 1]).variable = addList.ToArray();
+				addList.AddRange(variableList.variable);
+				this.varListArray[this.varListArray.Count - 1].variable = addList.ToArray();
 			}
 			else {
 				// C, R の属性が異なる場合は新規に追加する
@@ -136,14 +136,14 @@ namespace EZSocketDuo {
 			foreach(XmlGxw3LocalLabel label in mergeLabelList) {
 				bool isRetain = (label.ClassType == XmlGxw3Label.LabelClassType.VarRetain) ? true : false;
 				Gxw3XmlParser.varList varList = XmlGxw3Utility.NewVarList(null, label.IsConstantLabel, isRetain, true, this.title);
-				((Gxw3XmlParser.varListPlain)varList).variable = new Gxw3XmlParser.varListPlainVariable[1];
-				((Gxw3XmlParser.varListPlain)varList).variable[0] = label.GetXmlInstance();
+				varList.variable = new Gxw3XmlParser.varListPlainVariable[1];
+				varList.variable[0] = label.GetXmlInstance();
 				this.AddVariableList(varList);
 			}
 
 			// マージしてラベルの増加した場合は XML を再生成する
 			if(mergeLabelList.Count > 0) {
-				List<Gxw3XmlParser.varList> temp = new List<Gxw3XmlParser.varList>((IEnumerable<Gxw3XmlParser.varList>)this.varListArray);
+				List<Gxw3XmlParser.varList> temp = new List<Gxw3XmlParser.varList>(this.varListArray);
 				pou.@interface.Items = temp.ToArray();
 			}
 
@@ -160,8 +160,8 @@ namespace EZSocketDuo {
 				return;
 			}
 			foreach(Gxw3XmlParser.varList varlist in this.varListArray) {
-				if(((Gxw3XmlParser.varListPlain)varlist).variable != null) {
-					foreach(Gxw3XmlParser.varListPlainVariable variable in ((Gxw3XmlParser.varListPlain)varlist).variable) {
+				if(varlist.variable != null) {
+					foreach(Gxw3XmlParser.varListPlainVariable variable in varlist.variable) {
 						bool isFind = false;
 						if(variable.addData == null) {
 							Gxw3XmlParser.variableInfoData lineNumber = new Gxw3XmlParser.variableInfoData();
@@ -187,7 +187,7 @@ namespace EZSocketDuo {
 							lineNumber.name = Gxw3XmlParser.variableInfoDataName.@public;
 							lineNumber.Item = new Gxw3XmlParser.variableLineNumber();
 							((Gxw3XmlParser.variableLineNumber)lineNumber.Item).number = 0;
-							List<Gxw3XmlParser.variableInfoData> dataList = ((IEnumerable<Gxw3XmlParser.variableInfoData>)variable.addData).ToList();
+							List<Gxw3XmlParser.variableInfoData> dataList = variable.addData.ToList();
 							dataList.Add(lineNumber);
 							variable.addData = dataList.ToArray();
 						}                                
@@ -213,8 +213,8 @@ namespace EZSocketDuo {
 
 			int lineNumber = 1;
 			foreach(Gxw3XmlParser.varList varlist in this.varListArray) {
-				if(((Gxw3XmlParser.varListPlain)varlist).variable != null) {
-					foreach(Gxw3XmlParser.varListPlainVariable variable in ((Gxw3XmlParser.varListPlain)varlist).variable) {
+				if(varlist.variable != null) {
+					foreach(Gxw3XmlParser.varListPlainVariable variable in varlist.variable) {
 						bool isFind = false;
 						if(variable.addData == null) {
 							Gxw3XmlParser.variableInfoData newLine = new Gxw3XmlParser.variableInfoData();
@@ -241,7 +241,7 @@ namespace EZSocketDuo {
 							newLine.name = Gxw3XmlParser.variableInfoDataName.@public;
 							newLine.Item = new Gxw3XmlParser.variableLineNumber();
 							((Gxw3XmlParser.variableLineNumber)newLine.Item).number = lineNumber;
-							List<Gxw3XmlParser.variableInfoData> dataList = ((IEnumerable<Gxw3XmlParser.variableInfoData>)variable.addData).ToList();
+							List<Gxw3XmlParser.variableInfoData> dataList = variable.addData.ToList();
 							dataList.Add(newLine);
 							variable.addData = dataList.ToArray();
 						}
@@ -279,10 +279,10 @@ namespace EZSocketDuo {
 				// XMLデータを更新する
 				Gxw3XmlParser.varListPlainVariable delVariable = delLabel.GetXmlInstance();
 				foreach(Gxw3XmlParser.varList varList in this.varListArray) {
-					if(((Gxw3XmlParser.varListPlain)varList).variable != null) {
-						List<Gxw3XmlParser.varListPlainVariable> variables = new List<Gxw3XmlParser.varListPlainVariable>(((Gxw3XmlParser.varListPlain)varList).variable);
+					if(varList.variable != null) {
+						List<Gxw3XmlParser.varListPlainVariable> variables = new List<Gxw3XmlParser.varListPlainVariable>(varList.variable);
 						if(variables.RemoveAll(x => x == delVariable) > 0) {
-							((Gxw3XmlParser.varListPlain)varList).variable = variables.ToArray();
+							varList.variable = variables.ToArray();
 						}
 					}
 				}

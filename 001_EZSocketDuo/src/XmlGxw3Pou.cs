@@ -137,9 +137,9 @@ namespace EZSocketDuo
                     {
                         if (item != null)
                         {
-                            if (((Gxw3XmlParser.varListPlain)item).variable != null && 0 < ((Gxw3XmlParser.varListPlain)item).variable.Length)
+                            if (item.variable != null && 0 < item.variable.Length)
                             {
-                                varList.AddRange(((Gxw3XmlParser.varListPlain)item).variable);
+                                varList.AddRange(item.variable);
                             }
                         }
                     }
@@ -184,9 +184,9 @@ namespace EZSocketDuo
             ****************************************/
             if (xmlInstance.documentation == null)
             {
-                xmlInstance.documentation = (System.Xml.XmlElement)XmlGxw3Utility.XmlComment.CreateInstance();
+                xmlInstance.documentation = XmlGxw3Utility.XmlComment.CreateInstance();
             }
-            (xmlInstance.documentation as System.Xml.XmlElement).InnerText = comment;
+            xmlInstance.documentation.InnerText = comment;
         }
         private ulong GetNextLocalId(object[] bodyItems)
         {
@@ -369,7 +369,7 @@ namespace EZSocketDuo
                     {
                         foreach (Gxw3XmlParser.bodyLDLeftPowerRailConnectionPointOut connectInfo in (item as Gxw3XmlParser.bodyLDLeftPowerRail).connectionPointOut)
                         {
-                            SetLocalIdListFromConnectInfo(((Gxw3XmlParser.connectionPointOut)connectInfo).addData, localIDList);
+                            SetLocalIdListFromConnectInfo(connectInfo.addData, localIDList);
                         }
                     }
                 }
@@ -838,7 +838,7 @@ nextLocalID);
                         {
                             connectInfo.formalParameter = UpdateFormalParameter(connectInfo.formalParameter,
 nextLocalID);
-                            UpdateConnectInfo(((Gxw3XmlParser.connectionPointOut)connectInfo).addData, nextLocalID);
+                            UpdateConnectInfo(connectInfo.addData, nextLocalID);
                         }
                     }
                     if ((item as Gxw3XmlParser.bodyLDLeftPowerRail).addData != null)
