@@ -143,8 +143,7 @@ namespace EZSocketDuo {
 
 			// マージしてラベルの増加した場合は XML を再生成する
 			if(mergeLabelList.Count > 0) {
-				List<Gxw3XmlParser.varList> temp = new List<Gxw3XmlParser.varList>(this.varListArray);
-				pou.@interface.Items = temp.ToArray();
+				pou.@interface.Items = this.varListArray.ToArray();
 			}
 
 			// 行番号を採番する
