@@ -208,33 +208,33 @@ namespace EZSocketDuo
                 ArrayLabelDataType result = new ArrayLabelDataType();
                 result.xmlData = null;
 
-                dataTypeArray derivedArrayType = xmlData.Item as dataTypeArray;
+                dataTypeArray arrayDataType = xmlData.Item as dataTypeArray;
 
                 // The element type goes through the same conversion recursively, so an array of
                 // arrays nests one ArrayLabelDataType inside another.
-                result.BaseLabelDataType = LabelDataType.ConvertXmlDataToLabelDataType(derivedArrayType.baseType);
+                result.BaseLabelDataType = LabelDataType.ConvertXmlDataToLabelDataType(arrayDataType.baseType);
                 // An element type that cannot be converted, such as a struct, makes the whole
                 // array unsupported and returns null.
                 if (result.BaseLabelDataType == null) { return null; }
 
                 // With no dimension elements, Ranges stays null.
-                if (derivedArrayType.dimension != null)
+                if (arrayDataType.dimension != null)
                 {
-                    ArrayRange[] ranges = new ArrayRange[derivedArrayType.dimension.Length];
+                    ArrayRange[] ranges = new ArrayRange[arrayDataType.dimension.Length];
                     // Each bound is parsed on its own; for example lower "0" and upper "9" give
                     // {0, 9}, and lower "" with upper "15" gives {0, 15}.
-                    for (int iCount = 0; iCount < derivedArrayType.dimension.Length; iCount++)
+                    for (int iCount = 0; iCount < arrayDataType.dimension.Length; iCount++)
                     {
                         ranges[iCount].Lower = 0;
                         int lower;
-                        if (int.TryParse(derivedArrayType.dimension[iCount].lower, out lower))
+                        if (int.TryParse(arrayDataType.dimension[iCount].lower, out lower))
                         {
                             ranges[iCount].Lower = lower;
                         }
 
                         ranges[iCount].Upper = 0;
                         int upper;
-                        if (int.TryParse(derivedArrayType.dimension[iCount].upper, out upper))
+                        if (int.TryParse(arrayDataType.dimension[iCount].upper, out upper))
                         {
                             ranges[iCount].Upper = upper;
                         }
@@ -260,9 +260,9 @@ namespace EZSocketDuo
 
                 if (this.xmlData != null)
                 {
-                    dataTypeArray derivedArrayType = xmlData.Item as dataTypeArray;
-                    derivedArrayType.dimension[index].lower = minRange.ToString();
-                    derivedArrayType.dimension[index].upper = maxRange.ToString();
+                    dataTypeArray arrayDataType = xmlData.Item as dataTypeArray;
+                    arrayDataType.dimension[index].lower = minRange.ToString();
+                    arrayDataType.dimension[index].upper = maxRange.ToString();
                 }
             }
 
@@ -848,16 +848,16 @@ namespace EZSocketDuo
                         if (isSetMultiComment) { break; }
                         // 存在していなかった場合。
 
-                        formattedTextMultiComment multiComment2 = new formattedTextMultiComment();
-                        multiComment2.number = iNo;
-                        multiComment2.Any = XmlGxw3Label.XmlComment.CreateInstance();
-                        multiComment2.Any.InnerText = comment;
+                        formattedTextMultiComment newMultiComment = new formattedTextMultiComment();
+                        newMultiComment.number = iNo;
+                        newMultiComment.Any = XmlGxw3Label.XmlComment.CreateInstance();
+                        newMultiComment.Any.InnerText = comment;
 
 
                         // タグを追加する。
                         List<formattedTextMultiComment> multiCommentList = new List<formattedTextMultiComment>();
                         multiCommentList = (data.Item as variableComments).comment.ToList<formattedTextMultiComment>();
-                        multiCommentList.Add(multiComment2);
+                        multiCommentList.Add(newMultiComment);
                         (data.Item as variableComments).comment = multiCommentList.ToArray();
                     }
                 }
@@ -867,19 +867,19 @@ namespace EZSocketDuo
             if (isSet && !isAddDataNodeFound)
             {
                 // 該当情報ないのでコメント節点を新規作成（ご認知M-5でのみ使用する想定）
-                variableInfoData addData2 = new variableInfoData();
-                addData2.handleUnknown = variableInfoDataHandleUnknown.save;
-                addData2.Item = new variableComments();
-                addData2.name = variableInfoDataName.comment;
+                variableInfoData addData = new variableInfoData();
+                addData.handleUnknown = variableInfoDataHandleUnknown.save;
+                addData.Item = new variableComments();
+                addData.name = variableInfoDataName.comment;
                 formattedTextMultiComment multiComment = new formattedTextMultiComment();
                 multiComment.number = iNo;
                 multiComment.Any = XmlGxw3Label.XmlComment.CreateInstance();
                 multiComment.Any.InnerText = comment;
-                (addData2.Item as variableComments).comment = new List<formattedTextMultiComment>() { multiComment }.ToArray();
+                (addData.Item as variableComments).comment = new List<formattedTextMultiComment>() { multiComment }.ToArray();
 
                 List<variableInfoData> addDataList = new List<variableInfoData>();
                 addDataList = this.xmlInstance.addData.ToList<variableInfoData>();
-                addDataList.Add(addData2);
+                addDataList.Add(addData);
                 this.xmlInstance.addData = addDataList.ToArray();
             }
         }
@@ -888,15 +888,15 @@ namespace EZSocketDuo
         /// Returns the text of the first comment numbered iNo across the comment entries, or null
         /// when addData is missing or no such number exists.
         /// </summary>
-        private string GetXmlMultiComment(varListPlainVariable varList, int iNo)
+        private string GetXmlMultiComment(varListPlainVariable variable, int iNo)
         {
             string comment = null;
 
-            if (varList.addData != null)
+            if (variable.addData != null)
             {
                 bool isFounded = false;
                 // addDataに該当情報が入っていることを信じて修正。
-                foreach (var data in varList.addData)
+                foreach (var data in variable.addData)
                 {
                     if (data.Item is variableComments)
                     {
