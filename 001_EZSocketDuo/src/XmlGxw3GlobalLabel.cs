@@ -90,8 +90,7 @@ namespace EZSocketDuo
                             remarkFound = true;
                         }
                         else if (data.Item is variableSystemLabel) {
-                            var _sysLbl = new SystemLabelInfo(data.Item as variableSystemLabel);
-                            systemLabel = _sysLbl;
+                            systemLabel = new SystemLabelInfo(data.Item as variableSystemLabel);
                             systemLabelFound = true;
                         }
 
