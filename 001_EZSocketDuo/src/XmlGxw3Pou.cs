@@ -48,14 +48,12 @@ namespace EZSocketDuo
                     foreach (Gxw3XmlParser.varList item in xmlInstance.@interface.Items) { labelList.AddVariableList(item); }
                 }
             }
-            Body body;
             if (xmlInstance.body != null)
             {
                 List<Body> bodyList = new List<Body>();
                 foreach (Gxw3XmlParser.body item in xmlInstance.body)
                 {
-                    body = new Body(item);
-                    bodyList.Add(body);
+                    bodyList.Add(new Body(item));
                 }
                 instance.Bodys = bodyList;
             }
