@@ -345,19 +345,19 @@ namespace EZSocketDuo
             // プロジェクト一覧を作成しこのインスタンスに格納しておく
             if (errorCode == ResultSuccess)
             {
-                ST_MSF_SERVICEMGR_PROJECTINFO[] hoge1;
+                ST_MSF_SERVICEMGR_PROJECTINFO[] projectArray;
                 // After a successful open, the project list is requested with package type 0xA000,
                 // and only its returned code is used. A listing failure replaces the open's
                 // success: if the open succeeds but the listing reports 0xf2010003, the method
                 // returns ResultErrorNotFoundProject (1028).
-                errorCode = GetProjectListByID(workspaceID, 0xA000, out hoge1);
+                errorCode = GetProjectListByID(workspaceID, 0xA000, out projectArray);
             }
 
             // オープンインターフェイスで使うよう
             if (useOpenIF && (errorCode == ResultSuccess))
             {
-                ST_MSF_SERVICEMGR_PROJECTINFO[] hoge1;
-                errorCode = GetProjectListByID(workspaceID, 0xA005, out hoge1);
+                ST_MSF_SERVICEMGR_PROJECTINFO[] projectArray;
+                errorCode = GetProjectListByID(workspaceID, 0xA005, out projectArray);
             }
 
             return errorCode;
