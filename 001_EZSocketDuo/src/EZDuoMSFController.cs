@@ -12,6 +12,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Collections.Generic;
+using EZSocketDuoLogIF;
 
 namespace EZSocketDuo
 {
@@ -346,18 +347,18 @@ namespace EZSocketDuo
             if (errorCode == ResultSuccess)
             {
                 ST_MSF_SERVICEMGR_PROJECTINFO[] projectArray;
-                // After a successful open, the project list is requested with package type 0xA000,
-                // and only its returned code is used. A listing failure replaces the open's
-                // success: if the open succeeds but the listing reports 0xf2010003, the method
-                // returns ResultErrorNotFoundProject (1028).
-                errorCode = GetProjectListByID(workspaceID, 0xA000, out projectArray);
+                // After a successful open, the project list is requested with package type
+                // Interface.DUO_SERVICE_GXW200CLASS (0xA000), and only its returned code is used. A
+                // listing failure replaces the open's success: if the open succeeds but the listing
+                // reports 0xf2010003, the method returns ResultErrorNotFoundProject (1028).
+                errorCode = GetProjectListByID(workspaceID, Interface.DUO_SERVICE_GXW200CLASS, out projectArray);
             }
 
             // オープンインターフェイスで使うよう
             if (useOpenIF && (errorCode == ResultSuccess))
             {
                 ST_MSF_SERVICEMGR_PROJECTINFO[] projectArray;
-                errorCode = GetProjectListByID(workspaceID, 0xA005, out projectArray);
+                errorCode = GetProjectListByID(workspaceID, Interface.DUO_SERVICE_GXWW_PROJECT_CLASS, out projectArray);
             }
 
             return errorCode;
@@ -558,7 +559,8 @@ namespace EZSocketDuo
 
             // numberOfProject is received but only the array goes back, so callers take the count
             // from its length. packageType is forwarded unchanged; OpenWorkspace calls this method
-            // with 0xA000 and 0xA005.
+            // with Interface.DUO_SERVICE_GXW200CLASS (0xA000) and
+            // Interface.DUO_SERVICE_GXWW_PROJECT_CLASS (0xA005).
             int result = iEZDuoMSF.GetProjectListByIDEX2(workspaceID, packageType, isGetByLabelID, out numberOfProject, out projectArray, out errorCode);
             if ((result == SOk) || (result == SFalse))
             {
