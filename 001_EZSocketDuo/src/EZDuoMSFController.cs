@@ -284,7 +284,7 @@ namespace EZSocketDuo
             // IsInitialized becomes true only for ResultSuccess (0). For any other code it keeps
             // its default false, and InitializeResult holds the reason; e.g. vendor status
             // 0xf2010404 leaves ResultErrorInitialize (1001).
-            if (InitializeResult == 0)
+            if (InitializeResult == ResultSuccess)
             {
                 IsInitialized = true;
             }
@@ -787,7 +787,7 @@ namespace EZSocketDuo
             // ResultErrorAlreadyOpened (1052), 0 gives ResultSuccess, and any unlisted status
             // gives ResultErrorUnexpected (-1). Keys above int.MaxValue are stored through
             // unchecked casts so they match the negative ints received from COM.
-            int returnCode = 0;
+            int returnCode = ResultSuccess;
             if (returnCodeTable.ContainsKey(comResult))
             {
                 returnCode = returnCodeTable[comResult];
