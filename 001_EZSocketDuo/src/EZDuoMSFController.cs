@@ -616,9 +616,9 @@ namespace EZSocketDuo
             string projectNameDest = projectInfoDest.ProjectName;
             // The exported project always gets an empty memo.
             string projectMemo = string.Empty;
-            // 0x2000 is the value of GXW3InheritanceRights.SecurityHistory in
-            // EZDuoGXW3ApplicationController, which its SaveAsProject also sends.
-            int projectInheritanceRights = 0x2000;
+            // SecurityHistory (0x2000), the same inheritance option that SaveAsProject of
+            // EZDuoGXW3ApplicationController sends.
+            int projectInheritanceRights = (int)EZDuoProjectController.GXW2InheritanceRights.SecurityHistory;
 
             // A destination that already holds the project can arrive as vendor status 0xf2010308,
             // which maps to ResultErrorAlreadyExistProject (1055).
