@@ -770,7 +770,7 @@ namespace EZSocketDuo
         /// </summary>
         private void Terminate()
         {
-            int result = ezDuoApplication.TerminateEX();
+            ezDuoApplication.TerminateEX();
 
             ezDuoApplication = null;
         }
