@@ -703,12 +703,12 @@ namespace EZSocketDuo
             isOpen = false;
 
             //同一ファイル指定して複数プロセス起動しているのをチェックする
-            int returnValue = 0;
+            int returnValue = ResultSuccess;
             int processCount = 0;
             returnValue = this.IsProjectOpen(projectInfo, out processCount);
-            // 0 is ResultSuccess. Any other code from the query skips the open and is returned
+            // Any code other than ResultSuccess from the query skips the open and is returned
             // unchanged.
-            if (returnValue == 0)
+            if (returnValue == ResultSuccess)
             {
                 // A count of 0 means no instance holds the file, and a negative count is treated
                 // the same way.
@@ -744,7 +744,7 @@ namespace EZSocketDuo
             // Exact lookup in returnCodeTable: 0x1007 yields ResultErrorGxw3Busy (0x35), 0 yields
             // ResultSuccess, and an unlisted code such as 0x1008 yields ResultErrorUnexpected
             // (-1).
-            int returnCode = 0;
+            int returnCode = ResultSuccess;
             if(returnCodeTable.ContainsKey(comResult))
             {
                 returnCode = returnCodeTable[comResult];
