@@ -398,7 +398,7 @@ namespace EZSocketDuo
             callID = null;
             isReadOnly = false;
             isOpen = false;
-            int result = SOk;
+            int result = ResultSuccess;
 
             int instanceCount = 0;
 
@@ -408,7 +408,7 @@ namespace EZSocketDuo
             // ResultErrorProjectNotOpen, and both lead to the instance count check. Any other
             // code, such as ResultErrorEZSocketDuoCOM (19), is returned as is, with callID still
             // null.
-            if ((result == SOk) || (result == SFalse))      // IsProjectOpen()
+            if ((result == ResultSuccess) || (result == ResultErrorProjectNotOpen))      // IsProjectOpen()
             {
                 // Example: instanceCount 0 opens the project with GXW2CallMode.Hide; instanceCount
                 // 2 returns ResultErrorProjectAlreadyOpened (44) without opening anything.
@@ -416,9 +416,9 @@ namespace EZSocketDuo
                 {
                     result = OpenProject(projectInfo, GXW2CallMode.Hide, out callID, out isReadOnly);
 
-                    // SOk (0) equals ResultSuccess. Any other open result is returned with isOpen
-                    // still false, though callID then holds the buffer from OpenProject.
-                    if (result == SOk)
+                    // Any open result other than ResultSuccess is returned with isOpen still false,
+                    // though callID then holds the buffer from OpenProject.
+                    if (result == ResultSuccess)
                     {
                         isOpen = true;
                     }
@@ -553,7 +553,7 @@ namespace EZSocketDuo
             // ResultErrorGXW2Busy (3). Any key not in the table, including 0, returns
             // ResultErrorUnexpected (-1), so a plain zero from the interface is not read as
             // success.
-            int returnResult = 0;
+            int returnResult = ResultSuccess;
 
             // 根據返回碼表格轉換
             if (returnCodeTable.ContainsKey(comResult))
