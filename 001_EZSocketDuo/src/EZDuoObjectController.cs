@@ -302,7 +302,7 @@ namespace EZSocketDuo
         /// </summary>
         private int ConvertToReturnCode(int comResult)
         {
-            int result = 0;
+            int result = ResultSuccess;
 
             if (returnCodeTable.ContainsKey(comResult))
             {
