@@ -621,7 +621,7 @@ namespace EZSocketDuo {
 			apiResult = this.GetAllSystemLabels(instanceID, out listWk);
 
 			// 生成データを出力変数に代入
-			if (apiResult == 0) {
+			if (apiResult == ResultSuccess) {
 				systemLabelList = new List<ST_MSF_SYSTEMLBL_SL_INFO>();
 				if (listWk != null && 0 < listWk.Length) {
 					systemLabelList.AddRange(listWk);
@@ -673,7 +673,7 @@ namespace EZSocketDuo {
 
 				apiResult = this.GetReferenceProjects(instanceID, sysLabel.SystemLabelID, out refProjArrayByLbl);
 
-				if (apiResult != SOk) {
+				if (apiResult != ResultSuccess) {
 					break;
 				}
 
@@ -730,7 +730,7 @@ namespace EZSocketDuo {
 			apiResult = this.GetAllSystemStructures(instanceID, out listWk);
 
 			// 生成データを出力変数に代入
-			if (apiResult == 0) {
+			if (apiResult == ResultSuccess) {
 				systemStructList = new List<ST_MSF_SYSTEMLBL_ST_INFO>();
 				if (listWk != null && 0 < listWk.Length) {
 					systemStructList.AddRange(listWk);
@@ -780,7 +780,7 @@ namespace EZSocketDuo {
 			apiResult = this.GetDirectSystemLabels(instanceID, projID, out listWk);
 
 			// 生成データを出力変数に代入
-			if (apiResult == 0) {
+			if (apiResult == ResultSuccess) {
 				systemLabelList = new List<ST_MSF_SYSTEMLBL_SL_INFO>();
 				if (listWk != null && 0 < listWk.Length) {
 					systemLabelList.AddRange(listWk);
@@ -1126,7 +1126,7 @@ namespace EZSocketDuo {
 		/// <param name="comResult">COM内戻り値</param>
 		/// <returns>リターンコード</returns>
 		private int ConvertToReturnCode(int comResult) {
-			int interfaceResult = 0;
+			int interfaceResult = ResultSuccess;
 			if (returnCodeTable.ContainsKey(comResult)) {
 				interfaceResult = returnCodeTable[comResult];
 			} else {
