@@ -956,7 +956,7 @@ namespace EZSocketDuo {
 								});
 
 								// 指定データタイプが主要型の場合
-								if (0 <= deviceindex && SupportSystemDataType.Contains((int)elem.DataType)) {
+								if (0 <= deviceindex && SupportSystemDataType.Contains(elem.DataType)) {
 									subLbl.Address = devices[deviceindex].Device;
 								}
 							}
@@ -1020,7 +1020,7 @@ namespace EZSocketDuo {
 									});
 									// システム構造体要素名から、（基になる）構造体対象デバイスのインデックスを取得 
 									if (0 <= searchIndex
-										&& SupportSystemDataType.Contains((int)strutcInfo[searchIndex].DataType)) {
+										&& SupportSystemDataType.Contains(strutcInfo[searchIndex].DataType)) {
 										subLbl.Address = devices[searchIndex].Device;
 									}
 								}
