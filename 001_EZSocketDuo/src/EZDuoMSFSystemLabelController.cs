@@ -462,8 +462,8 @@ namespace EZSocketDuo {
 
 			// 指定Error Codeの場合は初期化からやり直し
 			if (retryCodeTable.Contains(apiResult)) {
-				int initializeResult = 0;
-				this.iEZDuoMSFSysLbl.Terminate(out initializeResult);
+				int terminateResult = 0;
+				this.iEZDuoMSFSysLbl.Terminate(out terminateResult);
 				// リトライ
 				apiResult = this.Initialize(functionVer);
 				return apiResult;
