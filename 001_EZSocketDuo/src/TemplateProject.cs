@@ -49,9 +49,9 @@ namespace EZSocketDuo
 
         static readonly Dictionary<string, int> interfaceTypeDefTable = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase)
         {
-            { "M", 1},
-            { "IO", 2},
-            { "param", 4}
+            { "M", BaseLabel.MonitoringInterface},
+            { "IO", BaseLabel.IOAccessInterface},
+            { "param", BaseLabel.EquipmentParameter}
         };
 
         static readonly Dictionary<string, TagAccessRights> rWAttributeDefTable = new Dictionary<string, TagAccessRights>(StringComparer.OrdinalIgnoreCase)
@@ -309,7 +309,7 @@ namespace EZSocketDuo
                                     }
                                     else
                                     {
-                                        prmLabel.InterfaceType = prmLabel.InterfaceType & (~0x4);
+                                        prmLabel.InterfaceType = prmLabel.InterfaceType & (~BaseLabel.EquipmentParameter);
                                     }
 
                                     if (attribute.Name != null && attribute.Name != string.Empty)
@@ -590,25 +590,25 @@ namespace EZSocketDuo
                         {
                             attribute.SubTypeList.Add(0);
                         }
-                        attribute.SubTypeList[i] |= attribute.InterfaceType & 0x01;
+                        attribute.SubTypeList[i] |= attribute.InterfaceType & BaseLabel.MonitoringInterface;
 
                         if (!(label.DataType is XmlGxw2Label.ArrayLabelDataType))
                         {
-                            attribute.SubTypeList[i] |= attribute.InterfaceType & 0x02;
+                            attribute.SubTypeList[i] |= attribute.InterfaceType & BaseLabel.IOAccessInterface;
                         }
                         else
                         {
-                            attribute.SubTypeList[i] &= (~0x02);
+                            attribute.SubTypeList[i] &= (~BaseLabel.IOAccessInterface);
                         }
 
 
                         if(structData.StructData.Labels.ElementAt(i).DataType is XmlGxw2Label.ArrayLabelDataType)
                         {
-                            attribute.SubTypeList[i] &= (~0x02);
+                            attribute.SubTypeList[i] &= (~BaseLabel.IOAccessInterface);
                         }
                     }
 
-                    attribute.InterfaceType = attribute.InterfaceType & 0x01;
+                    attribute.InterfaceType = attribute.InterfaceType & BaseLabel.MonitoringInterface;
                 }
 
                 result = true;
@@ -907,12 +907,12 @@ namespace EZSocketDuo
             BaseLabelType dataType = duoLabel.DataType;
             if (dataType is ArrayType)
             {
-                work.InterfaceType = work.InterfaceType & 0x01;
+                work.InterfaceType = work.InterfaceType & BaseLabel.MonitoringInterface;
             }
 
             if (dataType is StructureType)
             {
-                work.InterfaceType = work.InterfaceType & 0x01;
+                work.InterfaceType = work.InterfaceType & BaseLabel.MonitoringInterface;
 
                 StructureType duoStruct = dataType as StructureType;
                 var structName = xmlLabel.DataType.Name;
@@ -922,7 +922,7 @@ namespace EZSocketDuo
                     var duoItem = duoStruct.LabelList.FindIndex(x => x.Name == member.Name);
                     if(0 <= duoItem)
                     {
-                        work.SubTypeList.Add(duoStruct.LabelList[duoItem].InterfaceType & 0x02);
+                        work.SubTypeList.Add(duoStruct.LabelList[duoItem].InterfaceType & BaseLabel.IOAccessInterface);
                     }
                     else
                     {
@@ -1696,7 +1696,7 @@ namespace EZSocketDuo
 
                     if (duoLabel.DataType is ArrayType)
                     {
-                        duoLabel.InterfaceType = duoLabel.InterfaceType & (~0x02);
+                        duoLabel.InterfaceType = duoLabel.InterfaceType & (~BaseLabel.IOAccessInterface);
                     }
 
 
@@ -1706,7 +1706,7 @@ namespace EZSocketDuo
                     }
                     else
                     {
-                        duoLabel.InterfaceType = duoLabel.InterfaceType & (~0x4);
+                        duoLabel.InterfaceType = duoLabel.InterfaceType & (~BaseLabel.EquipmentParameter);
                     }
 
                     if (attribute.SubTypeList != null && attribute.SubTypeList.Count > 0)
