@@ -337,8 +337,7 @@ namespace EZSocketDuo
                 if (variable.addData != null && variable.addData.data != null &&
                     variable.addData.data.sysLabel != null)
                 {
-                    SystemLabelInfo sysLbl = new SystemLabelInfo(variable.addData.data.sysLabel);
-                    this.systemLabel = sysLbl;
+                    this.systemLabel = new SystemLabelInfo(variable.addData.data.sysLabel);
                 }
 
                 returnValue = true;

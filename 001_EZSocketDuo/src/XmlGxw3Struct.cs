@@ -182,7 +182,7 @@ namespace EZSocketDuo
                 if (structMemberList.variable != null)
                 {
                     // 番号の昇順で並べかえる
-                    Func<Gxw3Pb.varListPlainVariable, int> func = (x) =>
+                    Func<Gxw3Pb.varListPlainVariable, int> getLineNumber = (x) =>
                     {
                         if (null != x.addData)
                         {
@@ -201,7 +201,7 @@ namespace EZSocketDuo
                     };
 
                     // ラベルリストを番号順でソートしてループ。ラベルごとの詳細を参照し、リストにセットする。
-                    foreach (Gxw3Pb.varListPlainVariable label in structMemberList.variable.OrderBy(func))
+                    foreach (Gxw3Pb.varListPlainVariable label in structMemberList.variable.OrderBy(getLineNumber))
                     {
                         XmlGxw3StructMember member = XmlGxw3StructMember.CreateInstance(false, false, label);
 
