@@ -291,13 +291,13 @@ namespace EZSocketDuo
                                                                         result = projController.SaveAsProject(contactInfo, projectInfo, createTitle);
                                                                         if (result == ResultSuccess)
                                                                         {
-                                                                            int mmsNum, labelProjectId;
-                                                                            result = msfLabelController.OpenMMS(projectInfo, out mmsNum, out labelProjectId);
+                                                                            int mmsNum, projectId;
+                                                                            result = msfLabelController.OpenMMS(projectInfo, out mmsNum, out projectId);
                                                                             if (result == ResultSuccess)
                                                                             {
                                                                                 try
                                                                                 {
-                                                                                    if (labelProjectId == 0)
+                                                                                    if (projectId == 0)
                                                                                     {
                                                                                         result = msfLabelController.AddProject(mmsNum, projectInfo.ProjectName);
                                                                                     }
