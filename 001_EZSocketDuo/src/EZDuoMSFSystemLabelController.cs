@@ -1078,7 +1078,7 @@ namespace EZSocketDuo {
 			int size = deleteStructIDList.Count;
 
 			// API制限
-			int[] inStructIDList = deleteStructIDList.ToArray(); ;
+			int[] inStructIDList = deleteStructIDList.ToArray();
 
 			// システム構造体IDからシステム構造体を消す
 			int comResult = this.iEZDuoMSFSysLbl.DeleteSystemLabels(instanceID, size, inStructIDList, out apiResult);

@@ -491,7 +491,7 @@ namespace EZSocketDuo
 
                                         //もしもDBのプロジェクトテンプレート定義ファイルに記載があれば置き換える
                                         string emptyXmlString = "";
-                                        ret2 = GetXmlEmptyProject(out emptyXmlString); ;
+                                        ret2 = GetXmlEmptyProject(out emptyXmlString);
                                         if (ret2 != Interface.DUO_ERR_NONE)
                                         { return; }
 
