@@ -1,6 +1,7 @@
 /*
- * Codes and ids Gxw3Manager names through Interface. Each value is the one the GXW2 twin code in
- * Gxw2Manager uses at the same place, so both managers return the same result codes.
+ * Codes and ids the managers and controllers name through Interface. Each result code is the one
+ * the GXW2 twin code in Gxw2Manager returns at the same place, so both managers return the same
+ * result codes.
  */
 namespace EZSocketDuoLogIF
 {
